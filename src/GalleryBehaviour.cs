@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class GalleryBehaviour : MonoBehaviour
+{
+	private List<GameObject> planes;
+	public GameObject[] initialplanes;
+
+	public int selectedIndex;
+	
+	void Start()
+	{
+		planes = new List<GameObject>(initialplanes);
+		
+		foreach (GameObject p in planes) {
+			SetPlaneVisibility(p, false);
+		}
+		
+		if (0 <= selectedIndex && selectedIndex < planes.Count) {
+			ShowPicture(selectedIndex);
+		}
+	}
+	
+	private void SetPlaneVisibility(GameObject p, bool visible)
+	{
+		Component[] c = p.GetComponentsInChildren<Component>();
+		for (int i=0; i<c.Length; i++) {
+			c[i].renderer.enabled = visible;
+		}
+	}
+	
+	public void ShowPicture(int i)
+	{
+		if (0 <= i && i < planes.Count) {
+			SetPlaneVisibility(planes[selectedIndex], false);
+			SetPlaneVisibility(planes[i], true);
+			selectedIndex = i;
+		}
+	}
+}
