@@ -570,7 +570,7 @@ switch (thisCharacter.snailpart)
 	
 	void SetPartNameLabel(bool isVisible)
 	{
-		MeshRenderer mr = bodyPartNameLabel.getMeshBuilderObject().renderer;
+		MeshRenderer mr = (MeshRenderer)bodyPartNameLabel.getMeshBuilderObject().renderer;
 		mr.enabled = isVisible;
 		if(isVisible)
 		{

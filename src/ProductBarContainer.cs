@@ -153,7 +153,7 @@ public class ProductBarContainer : MonoBehaviour
 	// figures for iPhone and iPad
 	private void SetBannerSensitiveLayout(AdwareBanner.BannerType newBannerType)
 	{
-		if (newBannerType == AdwareBanner.BannerType.None) {
+		if (newBannerType == AdwareBanner.BannerType.NOTHING) {
 			table.horizontalPadding = bannerLayout.initTablePadding.x;
 			table.verticalPadding = bannerLayout.initTablePadding.y;
 		}

@@ -24,7 +24,7 @@ public class PumpButton : MonoBehaviour {
 	void Update ()
 	{
 		if (myPlayer == null) {
-			if (InitGame2.raceStartMode == RaceStartMode.FROM_MENU) {
+			if (InitGame2.raceStartMode == RACE_START_MODE.FROM_MENU) {
 				if (initGame.RandomPlayerSet) {
 					playerID = initGame.fieldOfPlayerFromMenu;
 					GameObject viewPlayer = GameObject.Find("ViewPlayer" + playerID.ToString());

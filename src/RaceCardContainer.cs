@@ -284,7 +284,7 @@ public class RaceCardContainer : MonoBehaviour
 	
 	void SetBannerSensitiveLayout(AdwareBanner.BannerType newBannerType)
 	{
-		if(newBannerType != AdwareBanner.BannerType.NoBanner)
+		if(newBannerType != AdwareBanner.BannerType.NOTHING)
 		{
 			// 5..12 cards and more than 12 cards use different scroll ranges; 4 or fewer cannot
 			// scroll.

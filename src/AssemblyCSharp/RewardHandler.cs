@@ -88,7 +88,7 @@ namespace AssemblyCSharp
 				{
 					rewards[winnerId].Add(i);
 				}
-				catch (System.Exception e) {Debug.Log(e);}
+				catch (System.Exception e) {UnityEngine.Debug.Log(e);}
 
 				i.expire(myMap.GetField(winnerId).MyPlayer);
 				itemsToRemove.Add(i);
@@ -134,8 +134,8 @@ namespace AssemblyCSharp
 				}
 				catch (System.Exception i)
 				{
-					Debug.Log("nem lĂ©tezik mĂ©g a tournament ezĂ©rt lĂ©trehozok egy Ăşjjat");
-					Debug.Log(i.ToString());
+					UnityEngine.Debug.Log("nem lĂ©tezik mĂ©g a tournament ezĂ©rt lĂ©trehozok egy Ăşjjat");
+					UnityEngine.Debug.Log(i.ToString());
 					TournamentInfo newTournament = new TournamentInfo();
 					tournamentData = newTournament;
 					races.Tournaments.Add(myTournamentControl.SelectedTournament, newTournament);
@@ -147,8 +147,8 @@ namespace AssemblyCSharp
 				}
 				catch (System.Exception i)
 				{
-					Debug.Log("nem lĂ©tezik mĂ©g a race ezĂ©rt lĂ©trehozok egy Ăşjjat");
-					Debug.Log(i.ToString());
+					UnityEngine.Debug.Log("nem lĂ©tezik mĂ©g a race ezĂ©rt lĂ©trehozok egy Ăşjjat");
+					UnityEngine.Debug.Log(i.ToString());
 					RaceInfo newRace = new RaceInfo();
 					raceData = newRace;
 					races.Tournaments[myTournamentControl.SelectedTournament].Races.Add(myTournamentControl.SelectedRace, newRace);
@@ -164,7 +164,7 @@ namespace AssemblyCSharp
 				
 				foreach(Reward i in rewardList)
 				{
-					if(i.MyRevard == RewardListResource.RewardType.COINS)
+					if(i.MyRevard == RewardsOnField.COINS)
 					{
 						coins.Add(i);
 					}
@@ -323,7 +323,7 @@ namespace AssemblyCSharp
 				
 				foreach(Reward i in rewardList_)
 				{
-					if(i.MyRevard == RewardListResource.RewardType.COINS)
+					if(i.MyRevard == RewardsOnField.COINS)
 					{
 						coins_.Add(i);
 					}
@@ -394,8 +394,8 @@ namespace AssemblyCSharp
 				count_coin = 0;
 				foreach(Reward j in i.Value)
 				{
-					Debug.Log ("Player"+i.Key.ToString()+" reward: "+j.MyRevard.ToString());
-					if(j.MyRevard == RewardListResource.RewardType.COINS)
+					UnityEngine.Debug.Log ("Player"+i.Key.ToString()+" reward: "+j.MyRevard.ToString());
+					if(j.MyRevard == RewardsOnField.COINS)
 					{
 						count_coin++;
 					}
@@ -404,8 +404,8 @@ namespace AssemblyCSharp
 						count_star++;	
 					}
 				}	
-				Debug.Log ("Player"+i.Key.ToString()+" Ă¶sszes coin: "+count_coin.ToString());
-				Debug.Log ("Player"+i.Key.ToString()+" Ă¶sszes star: "+count_star.ToString());
+				UnityEngine.Debug.Log ("Player"+i.Key.ToString()+" Ă¶sszes coin: "+count_coin.ToString());
+				UnityEngine.Debug.Log ("Player"+i.Key.ToString()+" Ă¶sszes star: "+count_star.ToString());
 			}
 		}
 		

@@ -23,7 +23,7 @@ namespace AssemblyCSharp {
             get {
                 // Logs the missing camera but carries on, so the next line still throws on null.
                 if (TouchHandler.CurrentCamera == null) {
-                    Debug.LogError("Can't calculate ScreenWorldMiddle, because couldn't extract the current camera from TouchHandler.");
+                    UnityEngine.Debug.LogError("Can't calculate ScreenWorldMiddle, because couldn't extract the current camera from TouchHandler.");
                 }
                 return TouchHandler.CurrentCamera.ScreenToWorldPoint(ScreenMiddle);
             }

@@ -5,6 +5,7 @@ using UnityEngine.SocialPlatforms.GameCenter;
 
 namespace AssemblyCSharp.SocialGame
 {
+	using Debug = UnityEngine.Debug;
 	/// <summary>
 	/// Wraps Unity's Social API for Game Center sign-in, achievements and leaderboards, and caches
 	/// the last loaded achievements and descriptions. Use Instance so every caller shares one

@@ -1,0 +1,10 @@
+namespace AssemblyCSharp.DBObj
+{
+	public enum SnailPartType
+	{
+		BODY,
+		SHELL,
+		ADORNMENT,
+		EXTENSION
+	}
+}

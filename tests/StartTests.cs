@@ -1,0 +1,24 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class StartTests : GameTest
+	{
+		[Fact]
+		public void TheStartReachesTheMainMenuWithThePluginsOfTheShippedEdition()
+		{
+			MenuHandler menuHandler = StartScene.Build();
+			int events = FlurryAgent.Instance.Events.Count;
+
+			Assert.True(StartScene.RunUntilSplashFinished(30));
+
+			Assert.Equal(GameConfiguration.GameVersion.AndroidFree, GameConfiguration.version);
+			Assert.Same(PluginManager.Instance.androidFreePluginActivation, PluginManager.activePlugins);
+			Assert.True(FlurryAgent.Instance.SessionOpen);
+			Assert.True(TapJoyManager.Instance.IsEnabled);
+			Assert.Equal("MainMenuCamera", TouchHandler.CurrentCamera.name);
+			Assert.Equal(menuHandler.mainSceneId, menuHandler.LoadedScene);
+		}
+	}
+}
