@@ -201,7 +201,7 @@ public class AttributeMenu : MonoBehaviour {
 		dexterityMinus.DisableRendererEnableButton ();
 		menuPlayer.CurrentSnail.SnailAttributes.Dexterity++;
 		unusedPoints--;
-		if (menuPlayer.CurrentSnail.SnailAttributes.Dexterity == maxDexterityLevel) {
+		if (menuPlayer.CurrentSnail.SnailAttributes.Dexterity >= maxDexterityLevel) {
 			dexterityPlus.EnableRendererDisableButton ();
 		}
 		refreshProgressBars ();

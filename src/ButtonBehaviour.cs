@@ -42,12 +42,12 @@ public class ButtonBehaviour : MonoBehaviour
 	
 	void OnTouchDown()
 	{
-		mouseup();
+		mousedown();
 	}
 	
 	void OnTouchUp()
 	{
-		mousedown();
+		mouseup();
 	}
 	
 	void OnMouseDown()

@@ -769,7 +769,7 @@ switch (thisCharacter.snailpart)
 	void flurryTuningDone()
 	{
 		var Param = new System.Collections.Generic.Dictionary<string, string>();
-		Param.Add("body", GetBodyPartName(SelectedPartMode.BODY,menuPlayer.CurrentSnail.PartCodes[1]));
+		Param.Add("body", GetBodyPartName(SelectedPartMode.BODY,menuPlayer.CurrentSnail.PartCodes[0]));
 		Param.Add("shell", GetBodyPartName(SelectedPartMode.SHELL,menuPlayer.CurrentSnail.PartCodes[2]));
 		Param.Add("adornments", GetBodyPartName(SelectedPartMode.ADORNMENT,menuPlayer.CurrentSnail.PartCodes[3]));
 		Param.Add("boost settings", GetBodyPartName(SelectedPartMode.EXTENSION,menuPlayer.CurrentSnail.PartCodes[4]));

@@ -53,6 +53,7 @@ public class InAppBillingManager : MonoBehaviour {
 	public void Initialize(string[] skus){
 		if (debugMode) Debug.Log("[InAppBilling]: initializing");
 		IsEnabled = true;
+		OnEnable();
 		skusToQuery = skus;
 		GoogleIAB.init(androidIABPublicKey);
 		GoogleIAB.enableLogging(debugMode);

@@ -175,7 +175,7 @@ public class InterstitialManager : MonoBehaviour
 	
 	void InterstitialDismissingScreenEvent()
 	{
-		if(debugMode) Debug.Log("[InterstitialManager]: interstitialReceivedAdEvent");
+		if(debugMode) Debug.Log("[InterstitialManager]: interstitialDismissingScreenEvent");
 		AdMobAndroid.displayInterstital();
 	}
 	void InterstitialFailedToReceiveAdEvent( string error )

@@ -33,9 +33,7 @@ public class Semaphore {
 	/// Performs a semaphore release operation (V).
 	/// </summary>
 	public void V() {
-		// The check runs before the decrement, so a V on a count of 0 still drops it to -1 and
-		// only the next V throws.
-		if (currentItems < 0) {
+		if (currentItems <= 0) {
 			throw new System.Exception("Negative number of items in semaphore!");
 		}
 		currentItems--;

@@ -66,6 +66,7 @@ public class TapJoyManager : MonoBehaviour {
 			return;
 
 		isInitialized = true;
+		OnEnable();
 		
 		switch(platform){
 		case TapJoyPlatform.Android:

@@ -19,9 +19,7 @@ public class printSnails : MonoBehaviour
 
 			foreach (var item in Skills.loadAllSkills())
 			{
-				// This condition lists the skills whose Name differs from the snail, not the ones
-				// that match.
-				if (item.Name != s.Name)
+				if (item.Name == s.Name)
 				{
                     print("SkillCode " + item.SkillCode);
                     print("SkillLevel " + item.SkillLevel);

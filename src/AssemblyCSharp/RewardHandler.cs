@@ -221,7 +221,7 @@ namespace AssemblyCSharp
 							if(i.Conv.PartType != SelectedPartMode.NONE)
 							{
 								SkinsDB.getInstance().load();
-								if(SkinsDB.getInstance().isPartUnlocked(partTypeToUnlock, i.Conv.ValueToSet, DBObj.Snails.loadCurrentSnail().Name))
+								if(!SkinsDB.getInstance().isPartUnlocked(partTypeToUnlock, i.Conv.ValueToSet, DBObj.Snails.loadCurrentSnail().Name))
 									SkinsDB.getInstance().unlockSkin(partTypeToUnlock, i.Conv.ValueToSet, DBObj.Snails.loadCurrentSnail().Name);
 							}
 						}							

@@ -9,7 +9,7 @@ public class TapjoyAndroid
 	public static void init(string appId, string secretKey, bool enableLogging) { Debug.Log("Tapjoy: init " + appId); }
 	public static void actionComplete(string actionId) { Debug.Log("Tapjoy: actionComplete " + actionId); }
 	public static void showOffers() { Debug.Log("Tapjoy: showOffers"); }
-	public static void getTapPoints() { TapjoyAndroidManager.RaisePoints(points); }
+	public static void getTapPoints() { int balance = points; World.Later(() => TapjoyAndroidManager.RaisePoints(balance)); }
 	public static void awardTapPoints(int amount) { points += amount; Debug.Log("Tapjoy: award " + amount + " -> " + points); }
 	public static void spendTapPoints(int amount) { points -= amount; Debug.Log("Tapjoy: spend " + amount + " -> " + points); }
 }

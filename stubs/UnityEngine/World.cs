@@ -33,6 +33,7 @@ namespace UnityEngine
 		{
 			World.objects.Clear();
 			World.pendingDestroys.Clear();
+			World.ClearAnswers();
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
 			Time.frameCount = 0;
 			Input.Reset();
@@ -145,8 +146,17 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Runs an outside service's answer at the start of the next frame, as a device plugin answers.</summary>
+		internal static void Later(Action answer) { answers.Add(answer); }
+		internal static void ClearAnswers() { answers.Clear(); }
+
+		private static readonly List<Action> answers = new List<Action>();
+
 		internal static void RunFrame()
 		{
+			Action[] due = answers.ToArray();
+			answers.Clear();
+			foreach (Action a in due) a();
 			List<MonoBehaviour> behaviours = Live();
 			foreach (MonoBehaviour mb in behaviours)
 				if (!mb.started && IsLive(mb)) { mb.started = true; Message(mb, "Start"); }
