@@ -22,7 +22,7 @@ namespace Tests
 			EngineHost.Reset();
 			foreach (Type t in typeof(MenuHandler).Assembly.GetTypes()) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
-					if (!f.IsInitOnly && !f.IsLiteral && !t.IsGenericTypeDefinition && f.FieldType == t) f.SetValue(null, null);
+					if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t && t != typeof(GameConfiguration)) f.SetValue(null, null);
 				}
 			}
 			Static("AssemblyCSharp.DBObj.NewSkillsDB", "pending", null);
