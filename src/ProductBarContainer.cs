@@ -98,6 +98,7 @@ public class ProductBarContainer : MonoBehaviour
 			barObj.transform.parent = transform;
 			
 			barObj.Initialize(prods[i]);
+			barObj.buyButton.clicked += BuyButtonClicked;
 			productBars.Add(barObj);
 		}
 		
