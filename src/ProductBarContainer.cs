@@ -207,9 +207,9 @@ public class ProductBarContainer : MonoBehaviour
 		iapMode = IAPMode.GoogleIAB;
 		
 		IAB = InAppBillingManager.Instance;
-		IAB.SubscribeToEvents(IAB_InventoryFilled, IAB_OnTransactionSuccess, IAB_OnTransactionError);
-		
 		IAB.Initialize(GetAllProductNames().Select(x => x.ToLower()).ToArray());
+		
+		IAB.SubscribeToEvents(IAB_InventoryFilled, IAB_OnTransactionSuccess, IAB_OnTransactionError);
 	}
 
 	public void InitiOSStoreKit()

@@ -280,6 +280,7 @@ namespace Tests
 			billing.SubscribeToEvents(p => inventory = p, id => results.Add("paid " + id), e => results.Add("error"));
 			billing.QueryInventory(new[] { "coins_100" });
 			Assert.True(billing.PurchaseProduct("coins_100"));
+			Frames(1);
 			Assert.Equal(new[] { "error" }, results);
 
 			GoogleIAB.TestQueryInventory(new List<GooglePurchase>(), new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "coins_100", price = "$0.99", title = "100 coins" } });

@@ -1,6 +1,7 @@
 // Stand-in for the Prime31 Android plugins: AdMob and Google In-App Billing, and Prime31.Utils.
 // No ad network or store is here: ads fail to arrive, and billing answers unpaid. Only a test's own
 // call (GoogleIAB.TestSucceedPurchase / TestQueryInventory) makes a purchase or an inventory succeed.
+// Like the device plugins, the store answers on the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -71,10 +72,10 @@ public class GoogleSkuInfo
 
 public class GoogleIAB
 {
-	public static void init(string publicKey) { GoogleIABManager.RaiseNotSupported("no billing service"); }
+	public static void init(string publicKey) { World.Later(() => GoogleIABManager.RaiseNotSupported("no billing service")); }
 	public static void enableLogging(bool shouldEnable) { Debug.Log("GoogleIAB: logging " + shouldEnable); }
-	public static void queryInventory(string[] skus) { GoogleIABManager.RaiseQueryFailed("no billing service"); }
-	public static void purchaseProduct(string sku) { GoogleIABManager.RaisePurchaseFailed("unpaid: no billing service"); }
+	public static void queryInventory(string[] skus) { World.Later(() => GoogleIABManager.RaiseQueryFailed("no billing service")); }
+	public static void purchaseProduct(string sku) { World.Later(() => GoogleIABManager.RaisePurchaseFailed("unpaid: no billing service")); }
 
 	/// <summary>Test-only: the store reports a successful purchase of sku.</summary>
 	public static void TestSucceedPurchase(string sku) { GoogleIABManager.RaisePurchased(new GooglePurchase { productId = sku }); }

@@ -28,9 +28,17 @@ namespace UnityEngine
 			for (float t = 0; t < seconds - 1e-4f; t += deltaTime) Step(deltaTime);
 		}
 
-		/// <summary>Forgets the whole world, the time, the input and the level hooks (PlayerPrefs stay on disk).</summary>
+		/// <summary>Destroys the whole world (OnDisable and OnDestroy run), forgets the time, the input and the level hooks; PlayerPrefs are read again from disk.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in World.objects.ToArray()) {
+				if (go.transform.parent != null || go.destroyed) continue;
+				try {
+					World.DestroyNow(go);
+				} catch (Exception e) {
+					Debug.LogWarning("Reset: " + e.Message);
+				}
+			}
 			World.objects.Clear();
 			World.pendingDestroys.Clear();
 			World.ClearAnswers();
