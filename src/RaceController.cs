@@ -106,6 +106,7 @@ public class RaceController : MonoBehaviour
 				view.Position = view.transform.position;
 				view.Scale = trackScale;
 				view.PlayerGlowOn = player == owner;
+				view.PlayAnimation = true;
 				view.Player = player;
 			}
 		}

@@ -195,9 +195,11 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A blank placeholder clip: one second long, looping unless told otherwise.</summary>
 	public class AnimationClip : Object
 	{
 		public float length = 1;
+		public WrapMode wrapMode = WrapMode.Loop;
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -269,7 +271,7 @@ namespace UnityEngine
 			foreach (AnimationState s in states.ToArray()) {
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;
-				WrapMode mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
+				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode != WrapMode.Default ? wrapMode : s.clip.wrapMode;
 				if (mode == WrapMode.Loop || mode == WrapMode.PingPong) { if (s.length > 0) s.time %= s.length; }
 				else if (mode != WrapMode.ClampForever && (s.time >= s.length || s.time < 0)) { s.enabled = false; s.time = 0; }
 			}
