@@ -189,6 +189,83 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DragFlightAndEditorBehavioursMoveAndRecord()
+		{
+			GameObject snail = new GameObject("snail");
+			GameObject spinner = new GameObject("spinner");
+			RotateTest rotate = spinner.AddComponent<RotateTest>();
+			rotate.Objektum = snail;
+			Frames(1);
+			EngineHost.SetMouse(new Vector3(100, 0, 0), true);
+			EngineHost.Mouse(spinner, "OnMouseDown");
+			EngineHost.SetMouse(new Vector3(340, 0, 0), true);
+			Frames(1);
+			Assert.Equal(-50, snail.transform.eulerAngles.y - 360, 1);
+			EngineHost.Mouse(spinner, "OnMouseUp");
+			Assert.True(rotate.isScroll);
+			Frames(100);
+			Assert.False(rotate.isScroll);
+
+			GameObject cam = new GameObject("flight", typeof(InterpolateCameraScript));
+			CameraMoveTest flight = cam.AddComponent<CameraMoveTest>();
+			flight.timeToArrive = 2;
+			EngineHost.Run(3.1f);
+			Assert.Equal(flight.moveToStart.x, cam.transform.position.x, 3);
+			EngineHost.Run(2.2f);
+			Assert.True(cam.transform.position.z > flight.moveToStart.z + flight.diatanceOriginal);
+			EngineHost.Run(6f);
+			Assert.Equal(flight.moveToEnd, cam.transform.position);
+
+			GameObject anim = new GameObject("anim", typeof(Animation));
+			playanim play = anim.AddComponent<playanim>();
+			play.anim = new AnimationClip { name = "wave" };
+			play.play = true;
+			Frames(1);
+			Assert.True(anim.animation["wave"].enabled);
+
+			GameObject gizmo = new GameObject("gizmo");
+			gizmo.AddComponent<GizmoDrawer>().bound = new Rect(1, 2, 3, 4);
+			GameObject viewport = new GameObject("viewport", typeof(Camera));
+			ViewPortVisualizer visualizer = viewport.AddComponent<ViewPortVisualizer>();
+			visualizer.markerProto = new GameObject("marker").transform;
+			visualizer.updateOnce = true;
+			Frames(1);
+			EngineHost.Broadcast("OnDrawGizmosSelected");
+			EngineHost.Broadcast("OnDrawGizmos");
+			Assert.Contains(Gizmos.drawn, d => d.StartsWith("line (1.0, 2.0, 0.0) (4.0, 2.0, 0.0)"));
+			Assert.Equal(viewport.camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 10.3f)), visualizer.l7.position);
+
+			GameObject particles = new GameObject("particles");
+			particles.AddComponent<SetParticleRenderQueue>().renderQueue = 3200;
+			Frames(1);
+			Assert.Equal(3200, particles.GetComponent<ParticleRenderer>().material.renderQueue);
+
+			GameObject[] planes = { new GameObject("p0", typeof(MeshRenderer)), new GameObject("p1", typeof(MeshRenderer)) };
+			GalleryBehaviour gallery = new GameObject("gallery").AddComponent<GalleryBehaviour>();
+			gallery.initialplanes = planes;
+			gallery.selectedIndex = 1;
+			Frames(1);
+			Assert.Equal(new[] { false, true }, planes.Select(p => p.renderer.enabled));
+			gallery.ShowPicture(0);
+			Assert.Equal(new[] { true, false }, planes.Select(p => p.renderer.enabled));
+
+			GameObject replay = new GameObject("replay", typeof(MeshRenderer));
+			replay.AddComponent<ReplayMenuButton>();
+			replay.AddComponent<ReplayButtonsHandling>();
+			EngineHost.Mouse(replay, "OnMouseDown");
+			Assert.Equal(Color.black.b, replay.renderer.material.color.b);
+			EngineHost.Mouse(replay, "OnMouseUp");
+			Assert.Equal(Color.blue.b, replay.renderer.material.color.b);
+			Assert.Contains("felengetted a videót", UnityEngine.Debug.log);
+
+			Touch touch = new Touch { fingerId = 3, tapCount = 1, position = new Vector2(5, 6), phase = TouchPhase.Ended };
+			TouchInfo info = touch.ConvertToTouchInfo(MouseUpPosition.Outside);
+			Assert.Equal(MouseUpPosition.Outside, info.touchUpRelativePosition);
+			Assert.True(touch.CompareWithPhaseChangeTolerance(new Touch { fingerId = 3, tapCount = 1, phase = TouchPhase.Began }));
+			Assert.Equal("v_Effects", AudioType.EFFECTS.getTag());
+		}
+
+		[Fact]
 		public void TheSplashFadesInWaitsFadesOutAndReportsToItsTarget()
 		{
 			GameObject target = new GameObject("target");
@@ -326,6 +403,15 @@ namespace Tests
 			game.AuthenticateUser();
 			Assert.False(game.IsUserAuthenticated);
 			Assert.False(game.ReportAchievementProgress("a", 50));
+
+			GameObject button = new GameObject("gameCenterButton");
+			button.AddComponent<GameCenterTest>().achievementMode = false;
+			BaseThreeStateButton test = button.AddComponent<BaseThreeStateButton>();
+			Frames(1);
+			Click(button);
+			Click(button);
+			Assert.Contains("Authentication failed", UnityEngine.Debug.log);
+			Assert.Equal(ButtonState.Enabled, test.ButtonState);
 
 			Achievement a = new Achievement { id = "a", percentCompleted = 100 };
 			bool? reported = null;
