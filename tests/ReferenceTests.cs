@@ -60,7 +60,9 @@ namespace Tests
 		{
 			GameObject root = Inactive("snail");
 			for (int i = 1; i <= SetSnailPartsScript.NUMBER_OF_BODIES; i++) {
-				new GameObject(string.Format("body_{0:D2}", i), typeof(MeshRenderer)).transform.parent = root.transform;
+				GameObject body = new GameObject(string.Format("body_{0:D2}", i), typeof(MeshRenderer));
+				body.renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
+				body.transform.parent = root.transform;
 			}
 			GameObject shells = new GameObject("Bone029");
 			shells.transform.parent = root.transform;
@@ -96,6 +98,24 @@ namespace Tests
 			parts.head = 1;
 			parts.adornment = 3;
 			Assert.Equal(-0.04f, shells.Find("Bone034").GetChild(0).localPosition.y, 4);
+
+			bool blended = false;
+			parts.MaterialBlendFinished += p => blended = true;
+			Material skin = new Material(Shader.Find("Diffuse")) { mainTexture = new Texture2D(4, 4) };
+			parts.CustomMaterial = skin;
+			parts.UseCustomMaterial = true;
+			parts.UseMaterialBlend = true;
+			Material blend = root.transform.Find("body_01").renderer.material;
+			Assert.Same(skin.mainTexture, blend.GetTexture("_TexMat2"));
+			EngineHost.Run(1.6f);
+			Assert.True(blended);
+
+			ParticleEmitter flame = new GameObject("dragos_fireflame_01", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
+			flame.transform.parent = root.transform;
+			parts.head = 7;
+			parts.shell = 7;
+			parts.HandleUseSpecialAbility(SelectedPartMode.SKIN, 7);
+			Assert.True(flame.particleCount > 0);
 
 			GameObject tool = new GameObject("tool");
 			ExtractSnailParts extract = tool.AddComponent<ExtractSnailParts>();
