@@ -64,8 +64,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int loadedLevel { get; internal set; }
 		public static readonly List<int> additiveLevels = new List<int>();
-		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; } }
-		public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
 
 		public static void LoadLevel(int index)
 		{
@@ -87,18 +85,14 @@ namespace UnityEngine
 			Texture2D.WriteBlankPng(filename, Screen.width * s, Screen.height * s);
 		}
 
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 
 	public static class Debug
 	{
 		public static readonly List<string> log = new List<string>();
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
 
 		private static void Write(string prefix, object message)
 		{
@@ -261,7 +255,6 @@ namespace UnityEngine
 		public static Color color { get; set; }
 		public static void DrawLine(Vector3 from, Vector3 to) { drawn.Add("line " + from + " " + to); }
 		public static void DrawCube(Vector3 center, Vector3 size) { drawn.Add("cube " + center + " " + size); }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { drawn.Add("wirecube " + center + " " + size); }
 	}
 
 	public static class GUI

@@ -73,14 +73,6 @@ namespace UnityEngine
 			return World.CloneAsset(original);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object clone = Instantiate(original);
-			Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return clone;
-		}
-
 		public static T FindObjectOfType<T>() where T : Component
 		{
 			foreach (GameObject go in World.objects.ToArray())
@@ -97,18 +89,10 @@ namespace UnityEngine
 		public Renderer renderer { get { return owner.renderer; } }
 		public Animation animation { get { return owner.animation; } }
 		public Camera camera { get { return owner.camera; } }
-		public Collider collider { get { return owner.GetComponent<Collider>(); } }
-		public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
-		public AudioSource audio { get { return owner.GetComponent<AudioSource>(); } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -141,32 +125,10 @@ namespace UnityEngine
 			return co;
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = World.FindMethod(GetType(), methodName, 0);
-			return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine co in coroutines.ToArray())
 				if (co.methodName == methodName) co.Stop();
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in coroutines.ToArray()) co.Stop();
-		}
-
-		public void Invoke(string methodName, float time)
-		{
-			StartCoroutine(InvokeLater(methodName, time));
-		}
-
-		private IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			World.Message(this, methodName);
 		}
 	}
 
@@ -177,7 +139,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool isAsset;
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 
@@ -194,8 +155,6 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public bool activeInHierarchy {
 			get { return activeSelf && !destroyed && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }

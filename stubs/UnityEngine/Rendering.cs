@@ -86,8 +86,6 @@ namespace UnityEngine
 		public bool emit;
 		public int particleCount { get; private set; }
 		public void Emit() { particleCount += 10; }
-		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
 	}
 
 	public class Mesh : Object
@@ -119,16 +117,6 @@ namespace UnityEngine
 		public float orthographicSize = 5;
 		public float fieldOfView = 60;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
-		public float depth;
-
-		public static Camera main {
-			get {
-				foreach (GameObject go in World.objects)
-					if (go.activeInHierarchy && go.tag == "MainCamera" && go.camera != null && go.camera.enabled) return go.camera;
-				return null;
-			}
-		}
 
 		public float aspect { get { return Screen.height == 0 ? 1 : (float)Screen.width / Screen.height; } }
 
@@ -155,12 +143,6 @@ namespace UnityEngine
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
-		}
-
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
 		}
 
 		public Ray ScreenPointToRay(Vector3 position)
@@ -202,7 +184,7 @@ namespace UnityEngine
 		public WrapMode wrapMode = WrapMode.Loop;
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
 	public class AnimationState
 	{
@@ -215,7 +197,6 @@ namespace UnityEngine
 		public int layer;
 		public WrapMode wrapMode = WrapMode.Default;
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return time / length; } set { time = value * length; } }
 	}
 
 	/// <summary>Legacy animation with named states; a state nobody set up is a blank one-second clip.</summary>
@@ -223,26 +204,17 @@ namespace UnityEngine
 	{
 		private readonly List<AnimationState> states = new List<AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public WrapMode wrapMode = WrapMode.Default;
 
 		public AnimationState this[string name] {
 			get {
 				foreach (AnimationState s in states) if (s.name == name) return s;
-				var state = new AnimationState { name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
+				var state = new AnimationState { name = name, clip = new AnimationClip { name = name } };
 				states.Add(state);
 				return state;
 			}
 		}
 
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			AnimationState s = this[newName];
-			s.clip = clip;
-		}
-
 		public bool isPlaying { get { foreach (AnimationState s in states) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { return this[name].enabled; }
 
 		public bool Play()
 		{
@@ -261,8 +233,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation) { Play(animation); }
-		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
 		public void Stop(string name) { AnimationState s = this[name]; s.enabled = false; s.time = 0; }
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
@@ -271,9 +241,9 @@ namespace UnityEngine
 			foreach (AnimationState s in states.ToArray()) {
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;
-				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode != WrapMode.Default ? wrapMode : s.clip.wrapMode;
-				if (mode == WrapMode.Loop || mode == WrapMode.PingPong) { if (s.length > 0) s.time %= s.length; }
-				else if (mode != WrapMode.ClampForever && (s.time >= s.length || s.time < 0)) { s.enabled = false; s.time = 0; }
+				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip.wrapMode;
+				if (mode == WrapMode.Loop) { if (s.length > 0) s.time %= s.length; }
+				else if (s.time >= s.length || s.time < 0) { s.enabled = false; s.time = 0; }
 			}
 		}
 	}

@@ -178,8 +178,6 @@ namespace UnityEngine
 					foreach (Component c in go.components.ToArray())
 						if (c is IEngineTick tick && (!(c is Behaviour b) || b.enabled)) tick.Tick(Time.deltaTime);
 			foreach (MonoBehaviour mb in Live())
-				if (mb.started && IsLive(mb)) Message(mb, "LateUpdate");
-			foreach (MonoBehaviour mb in Live())
 				if (mb.started && IsLive(mb)) Message(mb, "OnGUI");
 			FlushDestroys();
 		}
@@ -274,7 +272,6 @@ namespace UnityEngine
 			GameObject copy = new GameObject(original.name);
 			copy.activeSelf = false;
 			copy.layer = original.layer;
-			copy.tag = original.tag;
 			map[original] = copy;
 			map[original.transform] = copy.transform;
 			foreach (Component c in original.components) {
