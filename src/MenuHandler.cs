@@ -124,16 +124,11 @@ public class MenuHandler : MonoBehaviour
 			switchTo(sceneId);
 			return;
 		}
-		Application.LoadLevelAdditive(sceneId);
-		LoadScreenBehaviour ls = loadScreens[0];
-		ls.menuHandler = this;
-		ls.GetProgressFunction = Progress;
-		ls.Activate(new int[] { sceneId }, true);
+		LoadScreenBehaviour ls = PreloadScenes(new int[] { sceneId }, 0, true);
 		ls.LoadSuccessFunction = delegate(LoadScreenBehaviour screen) {
 			DeactivateLoadScreen(screen);
 			switchTo(sceneId);
 		};
-		pendingLoadScreens.Add(ls);
 	}
 
 	private void switchTo(int sceneId)

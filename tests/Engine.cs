@@ -72,13 +72,5 @@ namespace Tests
 			throw new MissingFieldException(field);
 		}
 
-		protected static void SetPrivate(object target, string field, object value)
-		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType) {
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (f != null) { f.SetValue(target, value); return; }
-			}
-			throw new MissingFieldException(field);
-		}
 	}
 }

@@ -119,7 +119,7 @@ namespace Tests
 
 			GameObject tool = new GameObject("tool");
 			ExtractSnailParts extract = tool.AddComponent<ExtractSnailParts>();
-			SetPrivate(extract, "snail", root.transform);
+			Scenes.Set(extract, "snail", root.transform);
 			asd trigger = tool.AddComponent<asd>();
 			trigger.ess = extract;
 			trigger.extractShell = trigger.execute = true;

@@ -10,16 +10,6 @@ namespace Tests
 {
 	public class WidgetTests : GameTest
 	{
-		private static Camera OrthoCamera(string name, Transform parent = null)
-		{
-			GameObject go = new GameObject(name, typeof(Camera), typeof(AudioListener));
-			if (parent != null) go.transform.parent = parent;
-			Camera cam = go.GetComponent<Camera>();
-			cam.orthographic = true;
-			cam.transform.position = new Vector3(0, 0, -10);
-			return cam;
-		}
-
 		[Fact]
 		public void ButtonsClickOnReleaseAndSendTheirMessage()
 		{
@@ -142,7 +132,7 @@ namespace Tests
 
 			GameObject boxObject = Inactive("box");
 			TextBoxBehaviour box = boxObject.AddComponent<TextBoxBehaviour>();
-			SetPrivate(box, "lineLength", 12);
+			Scenes.Set(box, "lineLength", 12);
 			TutorialTextScript tutorial = boxObject.AddComponent<TutorialTextScript>();
 			tutorial.formatedText = box;
 			boxObject.SetActive(true);
@@ -156,7 +146,8 @@ namespace Tests
 		public void ThePartBarSelectsItsPartAndScrollsBeyondFiveWithArrows()
 		{
 			GameObject root = new GameObject("customize");
-			Camera cam = OrthoCamera("cam", root.transform);
+			Camera cam = Scenes.Camera(root, "cam");
+			cam.transform.position = new Vector3(0, 0, -10);
 			TouchHandler.CurrentCamera = cam;
 			GameObject barObject = Inactive("bar", root.transform);
 			GameObject content = new GameObject("content");
@@ -206,7 +197,8 @@ namespace Tests
 		[Fact]
 		public void TouchesReachTheTouchedObjectOrItsOutsideRelease()
 		{
-			Camera cam = OrthoCamera("cam");
+			Camera cam = Scenes.Camera(new GameObject("touchScene"), "cam");
+			cam.transform.position = new Vector3(0, 0, -10);
 			TouchHandler.CurrentCamera = cam;
 			new GameObject("touch").AddComponent<TouchHandler>();
 			GameObject button = new GameObject("button", typeof(BoxCollider), typeof(MeshRenderer));

@@ -177,7 +177,6 @@ namespace UnityEngine
 		{
 			var all = new List<GameObject>();
 			World.Collect(this, all);
-			bool before = activeInHierarchy;
 			var wasActive = new Dictionary<GameObject, bool>();
 			foreach (GameObject go in all) wasActive[go] = go.activeInHierarchy;
 			foreach (GameObject go in all) go.activeSelf = state;

@@ -1,11 +1,9 @@
-using System.Collections.Generic;
-
 namespace AssemblyCSharp.DBObj
 {
 	/// <summary>A snail's attributes, saved with the snail.</summary>
 	public class Attributes
 	{
-		private const string KEY = "Attributes";
+		internal const string KEY = "Attributes";
 
 		public int Dexterity = 1;
 		public int Speed = 1;
@@ -33,13 +31,6 @@ namespace AssemblyCSharp.DBObj
 		internal void Save(string snailName)
 		{
 			DBRecords.Upsert(KEY, new string[] { snailName, Dexterity.ToString(), Speed.ToString(), Strength.ToString() }, 1);
-		}
-
-		internal static void delete(string snailName)
-		{
-			List<string[]> records = DBRecords.Load(KEY);
-			records.RemoveAll(r => r[0] == snailName);
-			DBRecords.Save(KEY, records);
 		}
 	}
 }

@@ -53,6 +53,14 @@ namespace AssemblyCSharp.DBObj
 			return true;
 		}
 
+		/// <summary>Removes every record whose first field is the name.</summary>
+		public static void RemoveByName(string key, string name)
+		{
+			List<string[]> records = Load(key);
+			records.RemoveAll(r => r[0] == name);
+			Save(key, records);
+		}
+
 		public static void Delete(string key)
 		{
 			PlayerPrefs.DeleteKey(key);

@@ -70,10 +70,8 @@ namespace AssemblyCSharp.DBObj
 
 		public static void deleteSnail(string name)
 		{
-			List<string[]> records = DBRecords.Load(KEY);
-			records.RemoveAll(r => r[0] == name);
-			DBRecords.Save(KEY, records);
-			Attributes.delete(name);
+			DBRecords.RemoveByName(KEY, name);
+			DBRecords.RemoveByName(Attributes.KEY, name);
 			if (PlayerPrefs.GetString(CURRENT_KEY, "") == name) {
 				DBRecords.Delete(CURRENT_KEY);
 			}
