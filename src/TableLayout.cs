@@ -141,9 +141,8 @@ public class TableLayout : MonoBehaviour
         var lastPosition = new Vector3(0, 0, 0);
 
         var cols = columns > 0 ? columns : 1;
-        // One more row than full rows. For example, 6 items in 3 columns gives 3 rows, and the
-        // break leaves the last row empty.
-        var rows = Items.Count / cols + 1;
+        // The full rows, and one more for a last row that is only partly filled.
+        var rows = (Items.Count + cols - 1) / cols;
 
         var childIndexer = -1;
 

@@ -129,6 +129,44 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ACentredTableWithAFullLastRowCentresOnItsRows()
+		{
+			GameObject table = Inactive("table");
+			for (int i = 0; i < 6; i++) new GameObject("item" + i).transform.parent = table.transform;
+			TableLayout layout = table.AddComponent<TableLayout>();
+			layout.columns = 3;
+			layout.horizontalPadding = layout.verticalPadding = 1;
+			layout.centerPivot = true;
+			table.SetActive(true);
+			Frames(1);
+			Assert.True(new Vector3(-1, 0.5f, 0) == table.transform.Find("item0").localPosition);
+			Assert.True(new Vector3(1, -0.5f, 0) == table.transform.Find("item5").localPosition);
+		}
+
+		[Fact]
+		public void AScriptsExceptionIsLoggedAndTheRestOfTheFrameRuns()
+		{
+			new GameObject("looker").AddComponent<CsigaRotate>();
+			GameObject turner = new GameObject("turner");
+			turner.AddComponent<rotateObject>().speed = 90;
+			int errors = Debug.log.Count(l => l.StartsWith("Error: System.NullReferenceException"));
+			Frames(1);
+			Assert.Equal(errors + 1, Debug.log.Count(l => l.StartsWith("Error: System.NullReferenceException")));
+			Assert.Equal(1.8f, turner.transform.eulerAngles.y, 3);
+		}
+
+		[Fact]
+		public void AFadeAskedForAgainEveryFrameWhileHeldKeepsFading()
+		{
+			GameObject fader = new GameObject("fader", typeof(MeshRenderer));
+			fader.AddComponent<TweenFader>();
+			Frames(1);
+			EngineHost.SetMouse(Vector3.zero, true);
+			Frames(50);
+			Assert.True(fader.renderer.material.GetColor("_Color").a > 0.3f);
+		}
+
+		[Fact]
 		public void SmallBehavioursDoTheirOneThing()
 		{
 			GameObject bar = new GameObject("bar");

@@ -1,7 +1,8 @@
 // Stand-in for iTween, the Unity tween library, written small from its callers: MoveTo, ScaleTo,
 // FadeTo and PunchRotation. A tween is a component on the target that moves, scales, fades or punches
 // it over "time" seconds (after "delay", local when "islocal"/"isLocal", shaped by "easeType") in the
-// frame loop, then sends "oncomplete" by message to "oncompletetarget" (or the target).
+// frame loop, then sends "oncomplete" by message to "oncompletetarget" (or the target). A call that
+// repeats the running tween of its kind is dropped; another one replaces it.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -39,8 +40,11 @@ public class iTween : MonoBehaviour
 
 	private static void Launch(GameObject target, Kind kind, Hashtable args)
 	{
-		foreach (iTween running in target.GetComponents<iTween>())
-			if (running.kind == kind) DestroyImmediate(running);
+		foreach (iTween running in target.GetComponents<iTween>()) {
+			if (running.kind != kind) continue;
+			if (running.enabled && SameArgs(running.args, args)) return;
+			DestroyImmediate(running);
+		}
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
 		tween.args = args;
@@ -50,6 +54,14 @@ public class iTween : MonoBehaviour
 		if (args["easetype"] is EaseType e) tween.ease = e;
 		if (kind == Kind.Punch) tween.ease = EaseType.punch;
 		tween.Begin();
+	}
+
+	private static bool SameArgs(Hashtable a, Hashtable b)
+	{
+		if (a.Count != b.Count) return false;
+		foreach (DictionaryEntry e in a)
+			if (!b.ContainsKey(e.Key) || !Equals(e.Value, b[e.Key])) return false;
+		return true;
 	}
 
 	private void Begin()

@@ -108,8 +108,8 @@ namespace UnityEngine
 			try {
 				result = m.Invoke(c, args);
 			} catch (TargetInvocationException e) {
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				throw;
+				Debug.LogError(e.InnerException);
+				return true;
 			}
 			if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
 			return true;
@@ -382,7 +382,15 @@ namespace UnityEngine
 			resumeAt = -1;
 			while (!finished && stack.Count > 0) {
 				IEnumerator top = stack.Peek();
-				if (!top.MoveNext()) {
+				bool more;
+				try {
+					more = top.MoveNext();
+				} catch (Exception e) {
+					Debug.LogError(e);
+					Stop();
+					return;
+				}
+				if (!more) {
 					stack.Pop();
 					continue;
 				}
