@@ -31,6 +31,12 @@ public static class StartScene
 		menuHandler.protoLevelSceneId = 9;
 		menuHandler.tutorialSceneId = 10;
 		Serialized(menuHandler, "mainMenuCamera", cameraObject.GetComponent<Camera>());
+		GameObject loadObject = new GameObject("LoadScreenCamera", typeof(Camera), typeof(AudioListener));
+		loadObject.transform.parent = menu.transform;
+		LoadScreenBehaviour loadScreen = loadObject.AddComponent<LoadScreenBehaviour>();
+		loadScreen.myCamera = loadObject.GetComponent<Camera>();
+		loadScreen.myCamera.enabled = loadObject.GetComponent<AudioListener>().enabled = false;
+		Serialized(menuHandler, "loadScreens", new[] { loadScreen });
 
 		GameObject player = new GameObject("MenuPlayer");
 		player.SetActive(false);

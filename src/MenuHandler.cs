@@ -53,6 +53,7 @@ public class MenuHandler : MonoBehaviour
 
 	private readonly Dictionary<int, GameObject> roots = new Dictionary<int, GameObject>();
 	private readonly Stack<int> history = new Stack<int>();
+	private readonly HashSet<int> loading = new HashSet<int>();
 	private readonly List<LoadScreenBehaviour> pendingLoadScreens = new List<LoadScreenBehaviour>();
 	private bool isTuning;
 	private Vector3[] topOriginals;
@@ -98,14 +99,18 @@ public class MenuHandler : MonoBehaviour
 	public void CheckInScene(int sceneId, GameObject sceneRoot)
 	{
 		roots[sceneId] = sceneRoot;
-		if (sceneId == raceMenuSceneId && footerProto == null) {
+		loading.Remove(sceneId);
+		if (sceneId == raceMenuSceneId) {
 			footerProto = sceneRoot.GetComponentInChildren<Footer>();
 		}
 	}
 
+	/// <summary>Shows the scene; a scene already shown or already loading is left as it is. A race
+	/// level that was unloaded is not a place to navigate back to.</summary>
 	public void LoadScene(int sceneId)
 	{
-		history.Push(LoadedScene);
+		if (sceneId == LoadedScene || loading.Contains(sceneId)) return;
+		if (roots.ContainsKey(LoadedScene)) history.Push(LoadedScene);
 		if (sceneId == customizeMenuSceneId && LoadedScene != coinStoreMenuSceneId) {
 			doneSceneId = LoadedScene;
 			isTuning = LoadedScene == raceMenuSceneId;
@@ -193,12 +198,13 @@ public class MenuHandler : MonoBehaviour
 		else if (sceneId == coinStoreMenuSceneId && coinStoreMenu != null) coinStoreMenu.Activate();
 		else if (sceneId == optionsSceneId && optionsMenu != null) optionsMenu.Initialize();
 		else if (sceneId == creditsScreenSceneId && creditsScreenMenu != null) creditsScreenMenu.Initialize();
+		else if (sceneId == tournamentMenuSceneId && tournamentMenu != null) tournamentMenu.isInitialized = false;
 	}
 
 	public LoadScreenBehaviour PreloadScenes(int[] sceneIds, int loadScreenIndex, bool show)
 	{
 		foreach (int id in sceneIds) {
-			if (!roots.ContainsKey(id)) Application.LoadLevelAdditive(id);
+			if (!roots.ContainsKey(id) && loading.Add(id)) Application.LoadLevelAdditive(id);
 		}
 		LoadScreenBehaviour ls = loadScreens[loadScreenIndex];
 		ls.menuHandler = this;

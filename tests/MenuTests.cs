@@ -38,6 +38,40 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASceneAskedForAgainWhileItLoadsOpensOnceAndOneBackReturns()
+		{
+			MenuHandler mh = Scenes.Start();
+			int built = 0;
+			EngineHost.RegisterLevel(mh.creditsScreenSceneId, () => {
+				built++;
+				GameObject credits = Inactive("CreditsScene");
+				credits.AddComponent<CreditsMenu>().creditsMenuCamera = Scenes.Camera(credits, "creditsCamera");
+				credits.SetActive(true);
+			});
+			GameObject options = Inactive("OptionsScene");
+			new GameObject("SliderBar").AddComponent<ResizableObject>();
+			OptionsMenu menu = options.AddComponent<OptionsMenu>();
+			menu.optionsCamera = Scenes.Camera(options, "optionsCamera");
+			menu.volumeControl = Scenes.Child<VolumeControl>(options, "knob");
+			menu.volumeControl.Objektum = menu.volumeControl.gameObject;
+			menu.creditsButton = Scenes.Child<BaseThreeStateButton>(options, "credits");
+			options.SetActive(true);
+			Frames(1);
+			for (int i = 0; i < 3; i++) {
+				mh.LoadScene(mh.optionsSceneId);
+				mh.NavigateBack();
+			}
+			mh.LoadScene(mh.optionsSceneId);
+
+			Click(menu.creditsButton.gameObject);
+			Frames(3);
+			Assert.Equal(1, built);
+			Assert.Equal(mh.creditsScreenSceneId, mh.LoadedScene);
+			mh.NavigateBack();
+			Assert.Equal(mh.optionsSceneId, mh.LoadedScene);
+		}
+
+		[Fact]
 		public void RaceCardsShowProgressAndAClickLoadsTheRace()
 		{
 			MenuHandler mh = Scenes.Start();
@@ -120,12 +154,14 @@ namespace Tests
 			Assert.Equal("You have 1 unspent attribute point", menu.coinBox.Text);
 			Assert.Equal(1.5f, menu.dexterityBar.scale);
 
+			EngineHost.RegisterLevel(mh.characterSheetSceneId, () => new GameObject("CharacterSheet").AddComponent<SkillSelectionMenu>());
 			Click(menu.backButton.gameObject);
 			GameObject window = GameObject.Find("ConfirmWindow");
 			Click(window.transform.Find("No").gameObject);
 			Assert.Equal(1, snail.SnailAttributes.Dexterity);
 			Assert.Equal(mh.characterSheetSceneId, Application.additiveLevels.Last());
-			Frames(1);
+			Frames(3);
+			Assert.Equal(mh.characterSheetSceneId, mh.LoadedScene);
 
 			mh.LoadScene(mh.attributesScreenSceneId);
 			Click(menu.strengthPlus.gameObject);
@@ -177,6 +213,7 @@ namespace Tests
 			RaceCard[] cards = mh.raceMenu.cardContainer.GetComponentsInChildren<RaceCard>();
 			Assert.Equal(new[] { false, true, true, true }, cards.Select(c => c.Locked));
 			Assert.All(cards, c => Assert.Equal(0, c.starCount));
+			Assert.Equal("0/12", Private<TLabel>(mh.raceMenu.footer, "label").Text);
 		}
 
 		[Fact]
@@ -193,10 +230,15 @@ namespace Tests
 			Click(buttons[1].gameObject);
 			Assert.Equal(mh.tournamentMenuSceneId, mh.LoadedScene);
 
+			// A race of tournament 1 completes it, and its exit returns to the race menu; back goes to the tournaments.
+			Click(buttons[0].gameObject);
+			mh.LoadRace();
 			RacesDB races = RacesDB.getInstance();
-			for (int r = 1; r <= 4; r++) races.Tournaments[1].Races[r] = new RaceInfo { IsCompleted = true };
+			for (int r = 1; r <= 4; r++) races.Tournaments[1].Races[r] = new RaceInfo { IsCompleted = true, IsTutorialCompleted = true };
 			races.save();
-			menu.isInitialized = false;
+			new GameObject("race").AddComponent<RaceController>().exit();
+			Assert.Equal(mh.raceMenuSceneId, mh.LoadedScene);
+			mh.NavigateBack();
 			Frames(1);
 			Click(buttons[1].gameObject);
 			Assert.Equal(2, TournamentControl.getInstance().SelectedTournament);

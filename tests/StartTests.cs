@@ -19,6 +19,14 @@ namespace Tests
 			Assert.True(TapJoyManager.Instance.IsEnabled);
 			Assert.Equal("MainMenuCamera", TouchHandler.CurrentCamera.name);
 			Assert.Equal(menuHandler.mainSceneId, menuHandler.LoadedScene);
+
+			EngineHost.RegisterLevel(menuHandler.creditsScreenSceneId, () => {
+				GameObject credits = new GameObject("CreditsScene");
+				credits.AddComponent<CreditsMenu>().creditsMenuCamera = credits.AddComponent<Camera>();
+			});
+			menuHandler.LoadScene(menuHandler.creditsScreenSceneId);
+			Frames(3);
+			Assert.Equal(menuHandler.creditsScreenSceneId, menuHandler.LoadedScene);
 		}
 	}
 }
