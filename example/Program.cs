@@ -52,7 +52,8 @@ public static class StartScene
 		pluginManager.adBanner.orthoCamera = cameraObject.GetComponent<Camera>();
 		pluginManager.gameCircle = plugins.AddComponent<AmazonGameCircleManagerEX>();
 		var androidFree = new PluginManager.PluginActivation();
-		androidFree.flurry = androidFree.adMobBanner = androidFree.inAppPurchasing = androidFree.interstitials = androidFree.tapJoy = true;
+		// The edition sells coins, so it shows no interstitials: one over the store's purchase screen would block it.
+		androidFree.flurry = androidFree.adMobBanner = androidFree.inAppPurchasing = androidFree.tapJoy = true;
 		pluginManager.androidFreePluginActivation = androidFree;
 		pluginManager.androidPremiumPluginActivation = new PluginManager.PluginActivation { flurry = true, inAppPurchasing = true };
 		pluginManager.iOSFreePluginActivation = new PluginManager.PluginActivation();

@@ -29,6 +29,42 @@ namespace Tests
 			return Private<TextBoxBehaviour>(dialog, "message").Text;
 		}
 
+		/// <summary>The coin store scene: two products, the dialog and the spinner.</summary>
+		private static CoinStoreMenu CoinStore()
+		{
+			GameObject root = new GameObject("CoinStoreScene");
+			root.SetActive(false);
+			CoinStoreMenu store = root.AddComponent<CoinStoreMenu>();
+			Scenes.Set(store, "coinStoreCamera", Scenes.Camera(root, "storeCamera"));
+			Scenes.Set(store, "coinLabel", Scenes.Child<TLabel>(root, "balance"));
+			GameObject barsObject = new GameObject("bars", typeof(TableLayout));
+			barsObject.transform.parent = root.transform;
+			ProductBarContainer bars = barsObject.AddComponent<ProductBarContainer>();
+			bars.prods = new List<Product> {
+				new Product { ID = "coins_100", Name = "100 coins", Price = "$0.99", Value = 100, Icon = new AtlasImagePosition() },
+				new Product { ID = "coins_500", Name = "500 coins", Price = "$3.99", Value = 500, IsBestBuy = true, Icon = new AtlasImagePosition() }
+			};
+			bars.currencyWhiteList = new[] { "$" };
+			bars.dialogWindow = Dialog(root);
+			bars.progressIndicator = Scenes.Child<ProgressIndicator>(root, "spinner", typeof(MeshRenderer));
+			GameObject protoObject = new GameObject("protoBar");
+			protoObject.SetActive(false);
+			ProductBar proto = protoObject.AddComponent<ProductBar>();
+			proto.coinIcon = Scenes.Child<UVSetter>(protoObject, "icon", typeof(MeshFilter));
+			proto.nameLabel = Scenes.Child<TLabel>(protoObject, "name");
+			proto.priceLabel = Scenes.Child<TLabel>(protoObject, "price");
+			proto.buyButton = Scenes.Child<ThreeStateUVButton>(protoObject, "buy", typeof(MeshFilter));
+			proto.adFreeSticker = new GameObject("adFree");
+			proto.adFreeSticker.transform.parent = protoObject.transform;
+			proto.bestBuySwitchTime = 1;
+			protoObject.transform.position = new Vector3(0, 0, 1000);
+			protoObject.SetActive(true);
+			bars.protoBar = proto;
+			store.productBarContainer = bars;
+			root.SetActive(true);
+			return store;
+		}
+
 		private static CharacterCreateMenu TuningShop()
 		{
 			GameObject root = new GameObject("CustomizeScene");
@@ -205,6 +241,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void FromTheShippedStartABuyReachesBillingAndIsAnsweredUnpaid()
+		{
+			MenuHandler mh = StartScene.Build();
+			Assert.True(StartScene.RunUntilSplashFinished(30));
+			CoinStoreMenu store = null;
+			EngineHost.RegisterLevel(mh.coinStoreMenuSceneId, () => store = CoinStore());
+			mh.LoadScene(mh.coinStoreMenuSceneId);
+			Frames(60);
+			Assert.Equal(mh.coinStoreMenuSceneId, mh.LoadedScene);
+
+			Click(store.productBarContainer.GetComponentsInChildren<ProductBar>()[0].buyButton.gameObject);
+			Frames(1);
+			Assert.Equal("There was an error with the transaction. Please try again!", DialogText(store.productBarContainer.dialogWindow));
+			Assert.Equal(0, CoinsDB.getInstance().load());
+		}
+
+		[Fact]
 		public void TheCoinStoreBuysFromTheStoreAndCreditsCoinsOnlyOnSuccess()
 		{
 			EngineHost.SetPlatform(RuntimePlatform.Android);
@@ -217,36 +270,8 @@ namespace Tests
 			pm.adBanner = mh.adBanner;
 			plugins.SetActive(true);
 
-			GameObject root = new GameObject("CoinStoreScene");
-			root.SetActive(false);
-			CoinStoreMenu store = root.AddComponent<CoinStoreMenu>();
-			Scenes.Set(store, "coinStoreCamera", Scenes.Camera(root, "storeCamera"));
-			Scenes.Set(store, "coinLabel", Scenes.Child<TLabel>(root, "balance"));
-			GameObject barsObject = new GameObject("bars", typeof(TableLayout));
-			barsObject.transform.parent = root.transform;
-			ProductBarContainer bars = barsObject.AddComponent<ProductBarContainer>();
-			bars.prods = new List<Product> {
-				new Product { ID = "coins_100", Name = "100 coins", Price = "$0.99", Value = 100, Icon = new AtlasImagePosition() },
-				new Product { ID = "coins_500", Name = "500 coins", Price = "$3.99", Value = 500, IsBestBuy = true, Icon = new AtlasImagePosition() }
-			};
-			bars.currencyWhiteList = new[] { "$" };
-			bars.dialogWindow = Dialog(root);
-			bars.progressIndicator = Scenes.Child<ProgressIndicator>(root, "spinner", typeof(MeshRenderer));
-			GameObject protoObject = new GameObject("protoBar");
-			protoObject.SetActive(false);
-			ProductBar proto = protoObject.AddComponent<ProductBar>();
-			proto.coinIcon = Scenes.Child<UVSetter>(protoObject, "icon", typeof(MeshFilter));
-			proto.nameLabel = Scenes.Child<TLabel>(protoObject, "name");
-			proto.priceLabel = Scenes.Child<TLabel>(protoObject, "price");
-			proto.buyButton = Scenes.Child<ThreeStateUVButton>(protoObject, "buy", typeof(MeshFilter));
-			proto.adFreeSticker = new GameObject("adFree");
-			proto.adFreeSticker.transform.parent = protoObject.transform;
-			proto.bestBuySwitchTime = 1;
-			protoObject.transform.position = new Vector3(0, 0, 1000);
-			protoObject.SetActive(true);
-			bars.protoBar = proto;
-			store.productBarContainer = bars;
-			root.SetActive(true);
+			CoinStoreMenu store = CoinStore();
+			ProductBarContainer bars = store.productBarContainer;
 			Frames(1);
 			pm.InitializePlugins();
 			Frames(30);
@@ -269,8 +294,11 @@ namespace Tests
 			Assert.Equal("0.89", productBars[0].priceLabel.Text);
 			Assert.Equal("Bag of coins", productBars[0].nameLabel.Text);
 
+			Click(bars.dialogWindow.okButton.gameObject);
 			Click(productBars[0].buyButton.gameObject);
 			GoogleIAB.TestSucceedPurchase("coins_100");
+			Frames(1);
+			Assert.False(bars.dialogWindow.gameObject.activeInHierarchy);
 			Assert.Equal(100, CoinsDB.getInstance().load());
 			Assert.Equal("100", Private<TLabel>(store, "coinLabel").Text);
 			Assert.True(PurchasedCoins.Load());

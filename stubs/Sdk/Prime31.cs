@@ -75,10 +75,24 @@ public class GoogleIAB
 	public static void init(string publicKey) { World.Later(() => GoogleIABManager.RaiseNotSupported("no billing service")); }
 	public static void enableLogging(bool shouldEnable) { Debug.Log("GoogleIAB: logging " + shouldEnable); }
 	public static void queryInventory(string[] skus) { World.Later(() => GoogleIABManager.RaiseQueryFailed("no billing service")); }
-	public static void purchaseProduct(string sku) { World.Later(() => GoogleIABManager.RaisePurchaseFailed("unpaid: no billing service")); }
+	private static string pendingPurchase;
 
-	/// <summary>Test-only: the store reports a successful purchase of sku.</summary>
-	public static void TestSucceedPurchase(string sku) { GoogleIABManager.RaisePurchased(new GooglePurchase { productId = sku }); }
+	public static void purchaseProduct(string sku)
+	{
+		pendingPurchase = sku;
+		World.Later(() => {
+			if (pendingPurchase != sku) return;
+			pendingPurchase = null;
+			GoogleIABManager.RaisePurchaseFailed("unpaid: no billing service");
+		});
+	}
+
+	/// <summary>Test-only: the store reports a successful purchase of sku; it answers that purchase if it is pending.</summary>
+	public static void TestSucceedPurchase(string sku)
+	{
+		if (pendingPurchase == sku) pendingPurchase = null;
+		GoogleIABManager.RaisePurchased(new GooglePurchase { productId = sku });
+	}
 
 	/// <summary>Test-only: the store answers an inventory query with these products.</summary>
 	public static void TestQueryInventory(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { GoogleIABManager.RaiseInventory(purchases, skus); }
