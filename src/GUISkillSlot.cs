@@ -27,6 +27,7 @@ public class GUISkillSlot : MonoBehaviour
 	private bool dragging;
 	private Vector3 pressPointer;
 	private Vector3 startLocal;
+	private DraggableSlider heldSlider;
 
 	public SkillBase Skill {
 		get { return skill; }
@@ -84,6 +85,13 @@ public class GUISkillSlot : MonoBehaviour
 		pressed = true;
 		pressPointer = pointer();
 		startLocal = transform.localPosition;
+		// A press on a pool skill that can be dragged holds the pool's slider until the release, so
+		// the drag moves the skill, not the pool.
+		DraggableSlider slider = type == SkillSlotType.SkillPool && allowDrag && Skill != null && IsActive ? GUISkillPool.Instance.skillSlider : null;
+		if (slider != null && slider.CanMove) {
+			heldSlider = slider;
+			slider.CanMove = false;
+		}
 	}
 
 	void Update()
@@ -103,6 +111,10 @@ public class GUISkillSlot : MonoBehaviour
 	{
 		if (!pressed) return;
 		pressed = false;
+		if (heldSlider != null) {
+			heldSlider.CanMove = true;
+			heldSlider = null;
+		}
 		if (!dragging) {
 			if (clickable && Skill != null) {
 				MenuHandler.GetInstance().skillSelectionMenu.SelectedSkillChanged(this);

@@ -171,12 +171,17 @@ namespace Tests
 			return slot;
 		}
 
+		/// <summary>Presses the slot and moves the pointer to the target over five frames, then releases.</summary>
 		private static void Drag(Camera cam, GameObject slot, Vector3 to)
 		{
-			EngineHost.SetMouse(cam.WorldToScreenPoint(slot.transform.position), true);
+			Vector3 from = slot.transform.position;
+			EngineHost.SetMouse(cam.WorldToScreenPoint(from), true);
 			EngineHost.Mouse(slot, "OnMouseDown");
-			EngineHost.SetMouse(cam.WorldToScreenPoint(to), true);
 			Frames(1);
+			for (int i = 1; i <= 5; i++) {
+				EngineHost.SetMouse(cam.WorldToScreenPoint(Vector3.Lerp(from, to, i / 5f)), true);
+				Frames(1);
+			}
 			EngineHost.SetMouse(cam.WorldToScreenPoint(to), false);
 			EngineHost.Mouse(slot, "OnMouseUp");
 		}
