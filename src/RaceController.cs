@@ -69,6 +69,16 @@ public class RaceController : MonoBehaviour
 			human = init.fieldOfPlayerFromMenu;
 		}
 
+		// A controller added at run time (createGuiTest) has no scene references: it finds the scene's own.
+		if (countDown == null) countDown = FindObjectOfType<CountDown>();
+		if (bossCutScene == null) bossCutScene = FindObjectOfType<BossCutScene>();
+		if (playerViews == null || playerViews.Length == 0) {
+			List<ViewPlayerSkirmish> found = new List<ViewPlayerSkirmish>();
+			GameObject viewObject;
+			while ((viewObject = GameObject.Find("ViewPlayer" + (found.Count + 1))) != null) found.Add(viewObject.GetComponent<ViewPlayerSkirmish>());
+			playerViews = found.ToArray();
+		}
+
 		MenuPlayer menuPlayer = MenuPlayer.getMenuPlayerInstance();
 		snail = menuPlayer != null ? menuPlayer.CurrentSnail : Snails.loadCurrentSnail();
 		float pumpMax = init != null ? init.pumpMaximumValue : 100;
@@ -113,6 +123,7 @@ public class RaceController : MonoBehaviour
 		if (rewardViewPrefab != null) {
 			foreach (Reward r in rewards) {
 				ViewRewardSkirmish view = (ViewRewardSkirmish)Instantiate(rewardViewPrefab);
+				view.transform.parent = transform.root;
 				view.transform.position = transform.position + new Vector3(0, 0, r.Position * trackScale);
 				view.MyReward = r;
 			}

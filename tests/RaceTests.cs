@@ -134,12 +134,13 @@ namespace Tests
 			EngineHost.Run(1f);
 			Assert.True(human.Position > 0);
 			Transform humanView = GameObject.Find("ViewPlayer" + human.Id).transform;
-			Jittered(10f);
+			EngineHost.Run(10f);
 			Assert.True(humanView.position.z > 100);
-			Assert.True(humanView.animation["walk"].enabled || humanView.animation["run"].enabled || humanView.animation["sprint"].enabled);
+			Assert.True(human.CurrentSpeed > 20);
+			Assert.True(humanView.animation["run"].enabled);
 			Assert.True(Map.getGlobalReference().Rewards.Count < 5);
 
-			Jittered(40f);
+			EngineHost.Run(40f);
 			Assert.True(human.FinishedTheRace);
 			Assert.Equal(1, human.GetRacePosition());
 			Assert.True(s.end.particles[0].emit);
@@ -150,19 +151,10 @@ namespace Tests
 			Assert.Equal(2 + 50, CoinsDB.getInstance().CoinCount);
 			Assert.Equal(2000, Snails.loadCurrentSnail().ExperiencePoints);
 			Assert.Equal("lvl_1_end", FlurryAgent.Instance.Events.Last());
-			Jittered(5f);
-			Assert.Contains("win", humanView.animation.Cast<AnimationState>().Select(a => a.name));
+			EngineHost.Run(5f);
+			Assert.True(humanView.animation["win"].enabled);
 			Transform aiView = GameObject.Find("ViewPlayer" + (3 - human.Id)).transform;
-			Assert.Contains(aiView.animation.Cast<AnimationState>(), a => a.name.StartsWith("lose"));
-		}
-
-		/// <summary>Frames of uneven length, as a device gives them.</summary>
-		private static void Jittered(float seconds)
-		{
-			for (float t = 0; t < seconds; t += 0.06f) {
-				EngineHost.Step(0.015f);
-				EngineHost.Step(0.045f);
-			}
+			Assert.Contains(aiView.animation.Cast<AnimationState>(), a => a.name.StartsWith("lose") && a.enabled);
 		}
 
 		[Fact]
@@ -171,6 +163,7 @@ namespace Tests
 			RaceScene s = Build();
 			Frames(2);
 			GameObject playerName = s.intro.player.getMeshBuilderObject();
+			Vector3 from = playerName.transform.position;
 			Assert.Equal("You", s.intro.player.Text);
 			Assert.Equal("Slimy", s.intro.enemy.Text);
 			s.rc.startGame();
@@ -182,6 +175,7 @@ namespace Tests
 			EngineHost.Run(4f);
 			Assert.True(s.intro.raceStartSign[0].particleCount > 0);
 			Assert.False(playerName.GetComponent<InterpolateCameraScript>().EnableInterpolation);
+			Assert.True((playerName.transform.position - from).magnitude > 1);
 			EngineHost.Run(2f);
 			Assert.True(playerName == null);
 		}
@@ -231,9 +225,11 @@ namespace Tests
 			Assert.False(s.end.particles[0].emit);
 			s.rc.continueGame();
 			Assert.True(end.enabled);
+			Assert.NotNull(GameObject.Find("rewardPrototype(Clone)"));
 			s.rc.exit();
 			Frames(1);
 			Assert.True(s.gui == null);
+			Assert.Null(GameObject.Find("rewardPrototype(Clone)"));
 			Assert.Equal(mh.raceMenuSceneId, mh.LoadedScene);
 		}
 
@@ -362,7 +358,12 @@ namespace Tests
 		[Fact]
 		public void TheGuiTestSwitchesDriveTheRace()
 		{
+			// The GUI test's scene: the race objects, with views named as the game names them, and no controller of its own.
 			RaceScene s = Build();
+			Object.DestroyImmediate(s.init);
+			Object.DestroyImmediate(s.rc);
+			s.views[0].name = "ViewPlayer1";
+			s.views[1].name = "ViewPlayer2";
 			Frames(1);
 			createGuiTest gui = new GameObject("harness").AddComponent<createGuiTest>();
 			Frames(1);
@@ -380,6 +381,9 @@ namespace Tests
 			gui.continueTheGame = true;
 			Frames(1);
 			Assert.True(Private<bool>(s.intro, "startSigns"));
+			Assert.Equal(8, s.countDown.gameObject.layer);
+			EngineHost.Run(6f);
+			Assert.True(s.views[0].transform.position.z > 10);
 			gui.exitTheGame = true;
 			Frames(1);
 			Assert.True(s.gui == null);

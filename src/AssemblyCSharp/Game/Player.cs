@@ -5,7 +5,7 @@ namespace AssemblyCSharp.Game
 {
 	/// <summary>
 	/// A racer. Before the start it pumps mucus into its bottle (which leaks unless it keeps pumping);
-	/// racing, it pushes every DelayBetweenPushes seconds and slides, faster while mucus lasts, until
+	/// racing, it pushes once each DelayBetweenPushes has run out and slides, faster while mucus lasts, until
 	/// it reaches the end of the field.
 	/// </summary>
 	public class Player
@@ -65,10 +65,13 @@ namespace AssemblyCSharp.Game
 				timeInDebuff += dt;
 				return;
 			}
-			pushTimer -= dt;
-			if (pushTimer <= 0) {
+			// A push comes on the frame after the push timer has run out, so a view that times one
+			// push interval from the last push has seen it run out before the next push.
+			if (pushTimer > 0) {
+				pushTimer -= dt;
+			} else {
 				float delay = (float)CurrentAttributes.DelayBetweenPushes;
-				pushTimer += delay;
+				pushTimer = delay;
 				float speed = slideDistance / delay;
 				if (PumpedValue > 0) {
 					PumpedValue = Mathf.Max(0, PumpedValue - 0.05f * pumpMax);
