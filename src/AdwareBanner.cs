@@ -285,5 +285,6 @@ public class AdwareBanner : MonoBehaviour
         // The banner height in density-independent units is converted to pixels by the screen
         // density.
         SetAdPreset(BANNERSIZE_ANDROID * AndroidNativeUtils.DisplayMetrics.Density);
+        ActiveBannerType = BannerType.ADMOB;
     }
 }

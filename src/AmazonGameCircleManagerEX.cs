@@ -60,7 +60,13 @@ public class AmazonGameCircleManagerEX : MonoBehaviour {
 	public static string GetWhisperString(string id)
 	{
 		string value = string.Empty;
-		value = AGSWhispersyncClient.GetGameData().getDeveloperString(id).ToString();
+		using (AGSGameDataMap whisperData = AGSWhispersyncClient.GetGameData())
+		{
+			using (AGSSyncableDeveloperString getString = whisperData.getDeveloperString(id))
+			{
+				value = getString.ToString();
+			}
+		}
 
 		return value;
 	}

@@ -132,11 +132,11 @@ public class AttributeMenu : MonoBehaviour {
 	}
 
 	private void strengthMinusClicked(ButtonBehaviour button) {
-		// Getting a point back when none were left makes the plus buttons usable again.
+		// Getting a point back when none were left makes the plus buttons below their caps usable again.
 		if (unusedPoints == 0) {
-			dexterityPlus.DisableRendererEnableButton ();
-			speedPlus.DisableRendererEnableButton ();
-			strengthPlus.DisableRendererEnableButton ();
+			if (menuPlayer.CurrentSnail.SnailAttributes.Dexterity < maxDexterityLevel) dexterityPlus.DisableRendererEnableButton ();
+			if (menuPlayer.CurrentSnail.SnailAttributes.Speed < maxSpeedLevel) speedPlus.DisableRendererEnableButton ();
+			if (menuPlayer.CurrentSnail.SnailAttributes.Strength < maxStrengthLevel) strengthPlus.DisableRendererEnableButton ();
 		}
 		strengthPlus.DisableRendererEnableButton ();
 		menuPlayer.CurrentSnail.SnailAttributes.Strength--;
@@ -150,9 +150,9 @@ public class AttributeMenu : MonoBehaviour {
 	}
 	private void speedMinusClicked(ButtonBehaviour button) {
 		if (unusedPoints == 0) {
-			dexterityPlus.DisableRendererEnableButton ();
-			speedPlus.DisableRendererEnableButton ();
-			strengthPlus.DisableRendererEnableButton ();
+			if (menuPlayer.CurrentSnail.SnailAttributes.Dexterity < maxDexterityLevel) dexterityPlus.DisableRendererEnableButton ();
+			if (menuPlayer.CurrentSnail.SnailAttributes.Speed < maxSpeedLevel) speedPlus.DisableRendererEnableButton ();
+			if (menuPlayer.CurrentSnail.SnailAttributes.Strength < maxStrengthLevel) strengthPlus.DisableRendererEnableButton ();
 		}
 		speedPlus.DisableRendererEnableButton ();
 		menuPlayer.CurrentSnail.SnailAttributes.Speed--;
@@ -164,9 +164,9 @@ public class AttributeMenu : MonoBehaviour {
 	}
 	private void dexterityMinusClicked(ButtonBehaviour button) {
 		if (unusedPoints == 0) {
-			dexterityPlus.DisableRendererEnableButton ();
-			speedPlus.DisableRendererEnableButton ();
-			strengthPlus.DisableRendererEnableButton ();
+			if (menuPlayer.CurrentSnail.SnailAttributes.Dexterity < maxDexterityLevel) dexterityPlus.DisableRendererEnableButton ();
+			if (menuPlayer.CurrentSnail.SnailAttributes.Speed < maxSpeedLevel) speedPlus.DisableRendererEnableButton ();
+			if (menuPlayer.CurrentSnail.SnailAttributes.Strength < maxStrengthLevel) strengthPlus.DisableRendererEnableButton ();
 		}
 		dexterityPlus.DisableRendererEnableButton ();
 		menuPlayer.CurrentSnail.SnailAttributes.Dexterity--;

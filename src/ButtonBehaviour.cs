@@ -155,10 +155,10 @@ public class ButtonBehaviour : MonoBehaviour
 			return;
 		}
 		
-		Component[] c = o.GetComponentsInChildren<Component>();
+		Renderer[] c = o.GetComponentsInChildren<Renderer>();
 		
 		for (int i=0; i<c.Length; i++) {
-			c[i].renderer.enabled = b;
+			c[i].enabled = b;
 		}
 	}
 	

@@ -505,6 +505,7 @@ switch (thisCharacter.snailpart)
 					// Tier 0 or an unknown tier shows no dialog, so the handlers just added are
 					// removed again. Otherwise they would fire on the next dialog shown.
 					default: tutorialDialog.leftButton.clicked -= HandlePopupLeftButtonClicked;									
+							 tutorialDialog.leftButton.clicked -= HandlePopupBuyCoinLeftButtonClicked;
 							 tutorialDialog.rightButton.clicked -= HandlePopupRightButtonClicked;		
 							break;
 				}															
@@ -607,6 +608,7 @@ switch (thisCharacter.snailpart)
 	void HandlePopupRightButtonClicked(BaseThreeStateButton button)
 	{
 		tutorialDialog.leftButton.clicked -= HandlePopupLeftButtonClicked;
+		tutorialDialog.leftButton.clicked -= HandlePopupBuyCoinLeftButtonClicked;
 		tutorialDialog.rightButton.clicked -= HandlePopupRightButtonClicked;
 
 		if (PlayerProgressDB.Load() == 0)

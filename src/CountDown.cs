@@ -74,8 +74,8 @@ public class CountDown : MonoBehaviour {
 				}
 				else if ( countDownTime < 0 ) {
 					// Before the first stamp switch this goes from 0 to 1, so material 2 is shown
-					// next; case 0 never runs here, as startGame resets to 0 and this increments
-					// first.
+					// next; case 0 never runs here, as startGame resets to 0, shows the 3 and this
+					// increments first.
 					stampMaterial ++;
 					switch ( stampMaterial ) {
 					case 0 : gameObject.transform.renderer.material = countDown3; break;
@@ -106,11 +106,13 @@ public class CountDown : MonoBehaviour {
 					
 				}				
 					
-				// When the full time runs out the layer is reset and the digit is left at rest.
+				// When the full time runs out the layer is reset and the digit is left at rest, at
+				// its rest position and scale.
 				if ( countDownTimeFull < 0 ) {
 					gameObject.layer = 0;
 					startCountDown = false;
 					gameObject.transform.position = stampCountDownOriginalPosition;
+					gameObject.transform.localScale = stampCountDownOriginalScale;
 				}					
 				}	
 				
@@ -123,6 +125,7 @@ public class CountDown : MonoBehaviour {
 	
 	public void startGame ( float countDownTimeFull ) {			
 		stampMaterial = 0;			
+		gameObject.transform.renderer.material = countDown3;
 		this.countDownTimeFull = countDownTimeFull;
 		// The full time is split into four beats for 3, 2, 1 and Go. For example 4 s gives 1 s per
 		// beat and a 0.5 s wait.

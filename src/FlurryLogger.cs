@@ -66,11 +66,11 @@ public class FlurryLogger : MonoBehaviour
 	{
 		IsEnabled = true;
 		
-		// Outside the editors, any player platform, iOS devices included, is treated as Android;
-		// the iOS branch is reached only if platform is set elsewhere.
+		// Outside the editors, an iOS device takes the iOS branch and any other player platform is
+		// treated as Android.
 		if(enableFlurry && Application.platform != RuntimePlatform.WindowsEditor && Application.platform != RuntimePlatform.OSXEditor)
 		{
-			platform = FlurryPlatform.Android;
+			platform = Application.platform == RuntimePlatform.IPhonePlayer ? FlurryPlatform.iOS : FlurryPlatform.Android;
 		}
 		
 		switch(Platform)

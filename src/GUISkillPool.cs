@@ -165,9 +165,8 @@ public class GUISkillPool : MonoBehaviour
         }
 
         GUISkillSlot slot = ss.AddSkill(skill, GUISkillSlot.SkillSlotType.SkillPool);
-        // Matches the code and the level separately. The level may belong to any other new skill,
-        // not only this one.
-        slot.IsNew = newSkills.ContainsKey(skill.SkillCode) && newSkills.ContainsValue(skill.Level);
+        // New when the code is stored as new at this skill's level.
+        slot.IsNew = newSkills.ContainsKey(skill.SkillCode) && newSkills[skill.SkillCode] == skill.Level;
         // Compared by reference, so an equal skill decoded again counts as a different entry.
         if (allPoolSkillSlots.Where(x => x.Skill == slot.Skill).Count() == 0)
         {

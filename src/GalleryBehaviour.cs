@@ -23,7 +23,7 @@ public class GalleryBehaviour : MonoBehaviour
 	
 	private void SetPlaneVisibility(GameObject p, bool visible)
 	{
-		Component[] c = p.GetComponentsInChildren<Component>();
+		Renderer[] c = p.GetComponentsInChildren<Renderer>();
 		for (int i=0; i<c.Length; i++) {
 			c[i].renderer.enabled = visible;
 		}
@@ -32,7 +32,7 @@ public class GalleryBehaviour : MonoBehaviour
 	public void ShowPicture(int i)
 	{
 		if (0 <= i && i < planes.Count) {
-			SetPlaneVisibility(planes[selectedIndex], false);
+			if (0 <= selectedIndex && selectedIndex < planes.Count) SetPlaneVisibility(planes[selectedIndex], false);
 			SetPlaneVisibility(planes[i], true);
 			selectedIndex = i;
 		}

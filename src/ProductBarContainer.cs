@@ -30,7 +30,7 @@ public class ProductBarContainer : MonoBehaviour
 	
 	#region Constant fields
 	
-	private const string EXTRACT_CURRENCY_REGEX = "\\d+.\\d+";
+	private const string EXTRACT_CURRENCY_REGEX = "\\d+(.\\d+)?";
 	
 	#endregion
 	
@@ -250,6 +250,7 @@ public class ProductBarContainer : MonoBehaviour
 			productID = productID.ToLower();
 			bool canInitiatePurchase = IAB.PurchaseProduct(productID);
 			if (!canInitiatePurchase) {
+				isConfirmDialogPending = false;
 				return false;
 			}
 			BeforeTransaction();
@@ -353,6 +354,7 @@ public class ProductBarContainer : MonoBehaviour
 	
 	private void StoreKit_FailLoadProductInfo(string error)
 	{
+		AfterTransaction();
 		dialogWindow.ShowDialog("There was an error with the transaction. Please try again!", DialogWindow.DialogButtons.OK);
 	}
 	

@@ -35,7 +35,7 @@ public class PumpButton : MonoBehaviour {
 				}
 			} else {
 				playerID = initGame.fieldOfPlayerFromMenu;
-				return;
+				myPlayer = GameObject.Find("ViewPlayer" + playerID.ToString()).GetComponent<ViewPlayerSkirmish>().Player;
 			}
 		}
 		
@@ -47,9 +47,11 @@ public class PumpButton : MonoBehaviour {
 	
 	public void mouseup() {
 		
-		myPlayer.Pump();
-		if (initGame.timeToRace > 0) {
-			myPlayer.ResetPumpTime();
+		if (myPlayer != null) {
+			myPlayer.Pump();
+			if (initGame.timeToRace > 0) {
+				myPlayer.ResetPumpTime();
+			}
 		}
 		moving.transform.localPosition = startPosition;
 	}

@@ -128,8 +128,9 @@ public class RaceCardContainer : MonoBehaviour
 		levelFontMeshBuilder = null;
 		doInitMeshBuilder = true;
 		
-		// Destroyed immediately so the cleared table does not still see old cards.
-		foreach(Transform child in transform)
+		// Destroyed immediately so the cleared table does not still see old cards. The children are
+		// copied first, because destroying one while walking the transform skips the next.
+		foreach(Transform child in transform.Cast<Transform>().ToList())
 		{
 			DestroyImmediate(child.gameObject);
 		}
@@ -146,8 +147,8 @@ public class RaceCardContainer : MonoBehaviour
 			bool cardOpen = true;
 			
 			TournamentInfo loadedTournament = null;
-			// Saved progress is read only when the reference scores are not used; loadedTournament
-			// is also used for unlocking below, so it stays null otherwise.
+			// Saved progress is read only when the reference scores are not used; otherwise
+			// loadedTournament stays null and the next race's saved completion is not looked up.
 			if(!MenuPlayer.getMenuPlayerInstance().getPlayerScoreFromReference)
 			{
 				loadedTournament = DBObj.RacesDB.getInstance().load()[TournamentControl.getInstance().SelectedTournament];
@@ -178,7 +179,7 @@ public class RaceCardContainer : MonoBehaviour
 				card.transform.parent = transform;
 
 				RaceInfo nextInfo = null;
-				loadedTournament.Races.TryGetValue(nextCardLevel, out nextInfo);
+				if(loadedTournament != null) loadedTournament.Races.TryGetValue(nextCardLevel, out nextInfo);
 				bool nextInfoIsCompleted = (nextInfo != null)? nextInfo.IsCompleted : false;
 				
 				// cardOpen on entry reflects whether the previous race was completed, so a card

@@ -129,13 +129,10 @@ public class SetSnailPartsScript : MonoBehaviour {
 	}
 	
 	public bool Hidden {
-		// Hiding does not refresh the parts itself; the next setter or an unhide applies it, since
-		// updateParts also checks the flag.
+		// Hiding and unhiding both refresh the parts; updateParts checks the flag.
 		set {
 			hidden = value;
-			if (!value) {
-				updateParts();
-			}
+			updateParts();
 		}
 	}
 	
@@ -351,8 +348,8 @@ public class SetSnailPartsScript : MonoBehaviour {
 		// while blending continues.
 		elapsedBlendTime = Mathf.Clamp(elapsedBlendTime, 0, materialBlendTime);
 		
-		// A blend time of 0 divides by zero here.
-		float value = (elapsedBlendTime/materialBlendTime);
+		// A blend time of 0 jumps straight to the end of the blend.
+		float value = materialBlendTime > 0 ? (elapsedBlendTime/materialBlendTime) : (blendDirection == BlendDirection.FORWARD ? 1 : 0);
 		blendMaterial.SetFloat("_Blend", value);
 		
 		// The finished events fire on every frame while the blend stays at its end, not just once.

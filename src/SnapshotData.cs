@@ -86,6 +86,7 @@ using UnityEngine;
 		{
 			// Spaces are removed, including those in the object name, so a parsed name can differ
 			// from the original name.
-			return string.Format("[{0};{1};{2};{3};{4}]", GameObjectName, Position, Rotation, LocalPosition, LocalRotation).Replace(" ", string.Empty);
+			// "R" keeps every digit, so a parsed snapshot has the same values.
+			return string.Format("[{0};{1};{2};{3};{4}]", GameObjectName, Position.ToString("R"), Rotation.ToString("R"), LocalPosition.ToString("R"), LocalRotation.ToString("R")).Replace(" ", string.Empty);
 		}
 	}

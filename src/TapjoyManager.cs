@@ -221,7 +221,7 @@ public class TapJoyManager : MonoBehaviour {
 
 	public void FailedToReceiveTapPointsHandler(string error){
 		if (debugMode) Debug.Log("[TapJoy]: Failed to receive TapPoints. error: " + error);
-		StopCoroutine("UpdateTapPoints");
+		StopAllCoroutines();
 		tapPointUpdateInProgress = false;
 	}
 

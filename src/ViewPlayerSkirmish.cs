@@ -222,6 +222,7 @@ public class ViewPlayerSkirmish : MonoBehaviour
 		set
 		{
 			this.playerGlowOn = value;
+			base.transform.FindChild("playerglow_01").renderer.enabled = value;
 		}
 	}
 

@@ -65,7 +65,8 @@ public class ViewPortVisualizer : MonoBehaviour {
 
     void OnDrawGizmos()
     {
-        // Throws until a refresh has assigned all nine markers.
+        // Draws nothing until a refresh has assigned all nine markers.
+        if (l1 == null || l2 == null || l3 == null || l4 == null || l5 == null || l6 == null || l7 == null || l8 == null || l9 == null) return;
         l1.position = bottomLeft;
         l2.position = topRight;
         l3.position = topLeft;

@@ -27,11 +27,13 @@ namespace Tests
 		public void ASnapshotPrintsAndParsesBackAndATreePrintsItsChildren()
 		{
 			GameObject go = new GameObject("snail");
-			go.transform.position = new Vector3(1, 2, 3);
+			go.transform.position = new Vector3(1.234f, 2, -3.05f);
+			go.transform.rotation = Quaternion.Euler(10, 20, 30);
 			SnapshotData data = new SnapshotData(go.transform);
 			SnapshotData parsed = new SnapshotData(data.ToString());
 			Assert.Equal("snail", parsed.GameObjectName);
-			Assert.Equal(new Vector3(1, 2, 3), parsed.Position);
+			Assert.Equal(new Vector3(1.234f, 2, -3.05f), parsed.Position);
+			Assert.Equal(go.transform.rotation, parsed.Rotation);
 
 			SimpleTree tree = new SimpleTree(data);
 			tree.Root.addChild(new SimpleTreeNode(data));
@@ -286,6 +288,16 @@ namespace Tests
 			Assert.Equal(new[] { false, true }, planes.Select(p => p.renderer.enabled));
 			gallery.ShowPicture(0);
 			Assert.Equal(new[] { true, false }, planes.Select(p => p.renderer.enabled));
+			// A gallery that starts with nothing selected shows a picture grouped under an empty object.
+			GameObject album = new GameObject("album");
+			GameObject picture = new GameObject("picture", typeof(MeshRenderer));
+			picture.transform.parent = album.transform;
+			GalleryBehaviour none = new GameObject("emptyGallery").AddComponent<GalleryBehaviour>();
+			none.initialplanes = new[] { album };
+			none.selectedIndex = -1;
+			Frames(1);
+			none.ShowPicture(0);
+			Assert.True(picture.renderer.enabled);
 
 			GameObject replay = new GameObject("replay", typeof(MeshRenderer));
 			replay.AddComponent<ReplayMenuButton>();
@@ -350,6 +362,14 @@ namespace Tests
 			EngineHost.Broadcast("OnApplicationPause", false);
 			Assert.True(FlurryAgent.Instance.SessionOpen);
 			EngineHost.Broadcast("OnApplicationQuit");
+			Assert.False(FlurryAgent.Instance.SessionOpen);
+
+			// An iOS device starts the iOS agent, not Android's.
+			new GameObject("MenuPlayer").AddComponent<MenuPlayer>();
+			EngineHost.SetPlatform(RuntimePlatform.IPhonePlayer);
+			logger.Initialize();
+			Assert.Equal(FlurryLogger.FlurryPlatform.iOS, FlurryLogger.Platform);
+			Assert.Equal("Flurry init", UnityEngine.Debug.log.Last());
 			Assert.False(FlurryAgent.Instance.SessionOpen);
 		}
 
@@ -424,6 +444,12 @@ namespace Tests
 			Frames(30);
 			Assert.Equal(start + 30, TapjoyPoints());
 			tapjoy.SyncTapPoints(start + 20);
+			Frames(30);
+			Assert.Equal(start + 20, TapjoyPoints());
+
+			// A failed balance query cancels the sync that waits for it.
+			tapjoy.SyncTapPoints(start + 50);
+			tapjoy.FailedToReceiveTapPointsHandler("offline");
 			Frames(30);
 			Assert.Equal(start + 20, TapjoyPoints());
 		}

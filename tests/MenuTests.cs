@@ -100,6 +100,20 @@ namespace Tests
 			Assert.Equal(1, loaded);
 			Assert.Equal(mh.protoLevelSceneId, mh.LoadedScene);
 			Assert.Equal(RACE_START_MODE.FROM_MENU, InitGame2.raceStartMode);
+
+			// A banner that arrives moves the cards' scroll range to the banner layout.
+			menu.cardContainer.bannerLayout.bannerSliderMin = -7;
+			mh.adBanner.orthoCamera = menu.raceMenuCamera;
+			mh.adBanner.gameObject.SendMessage("receivedAdEvent");
+			Assert.Equal(AdwareBanner.BannerType.ADMOB, mh.adBanner.ActiveBannerType);
+			Assert.Equal(-7, menu.cardContainer.slider.minimumPosition.y);
+
+			// With the reference scores the cards are built from the tournament itself.
+			MenuPlayer.getMenuPlayerInstance().getPlayerScoreFromReference = true;
+			menu.Initialize();
+			Assert.Equal(4, menu.cardContainer.GetComponentsInChildren<RaceCard>().Length);
+			menu.Reset();
+			Assert.Equal(0, menu.cardContainer.transform.GetChildCount());
 		}
 
 		[Fact]
@@ -148,11 +162,11 @@ namespace Tests
 			foreach (ButtonBehaviour b in new[] { menu.dexterityPlus, menu.speedPlus, menu.speedPlus, menu.speedPlus, menu.speedMinus, menu.speedMinus, menu.dexterityPlus, menu.dexterityPlus }) {
 				Click(b.gameObject);
 			}
-			Assert.Equal(3, snail.SnailAttributes.Dexterity);
+			Assert.Equal(2, snail.SnailAttributes.Dexterity);
 			Assert.Equal(2, snail.SnailAttributes.Speed);
 			Frames(1);
-			Assert.Equal("You have 1 unspent attribute point", menu.coinBox.Text);
-			Assert.Equal(1.5f, menu.dexterityBar.scale);
+			Assert.Equal("You have 2 unspent attribute points", menu.coinBox.Text);
+			Assert.Equal(1f, menu.dexterityBar.scale);
 
 			EngineHost.RegisterLevel(mh.characterSheetSceneId, () => new GameObject("CharacterSheet").AddComponent<SkillSelectionMenu>());
 			Click(menu.backButton.gameObject);

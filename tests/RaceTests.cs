@@ -161,7 +161,12 @@ namespace Tests
 		public void TheIntroFliesTheNamesInFiresTheSignsAndFadesThem()
 		{
 			RaceScene s = Build();
+			s.pump.mouseup();
 			Frames(2);
+			// A race started directly, not from the menu, pumps the human's snail too.
+			for (int i = 0; i < 12; i++) Click(s.pump.gameObject);
+			Frames(10);
+			Assert.True(s.pump.pumpMeter.scale > 0.1f);
 			GameObject playerName = s.intro.player.getMeshBuilderObject();
 			Vector3 from = playerName.transform.position;
 			Assert.Equal("You", s.intro.player.Text);
@@ -204,6 +209,12 @@ namespace Tests
 			for (int i = 0; i < 250; i++) listen();
 			Assert.Equal(new[] { "countDown0", "countDown1", "countDown2", "countDown3" }, heard.OrderBy(n => n));
 			Assert.Same(s.countDown.countDownGo, s.countDown.renderer.sharedMaterial);
+
+			// The race's own start runs it again from the 3 and, at 30 frames a second, it ends at its rest size.
+			EngineHost.Run(1f, 1 / 30f);
+			Assert.Same(s.countDown.countDown3, s.countDown.renderer.sharedMaterial);
+			EngineHost.Run(5f, 1 / 30f);
+			Assert.Equal(Vector3.one, s.countDown.transform.localScale);
 		}
 
 		[Fact]
@@ -292,6 +303,11 @@ namespace Tests
 			Assert.Equal(new[] { RewardsOnField.COINS, RewardsOnField.STAR }, handler.playerRewardsByID(2).Select(r => r.MyRevard));
 			Assert.Empty(handler.playerRewardsByID(1));
 			Assert.Equal(new[] { far }, Map.getGlobalReference().Rewards);
+
+			// A racer standing exactly on a reward takes it.
+			a.Position = 90;
+			handler.checkReward();
+			Assert.Equal(new[] { far }, handler.playerRewardsByID(1));
 		}
 
 		private static Player NewPlayer(int id)

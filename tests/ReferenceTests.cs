@@ -99,6 +99,12 @@ namespace Tests
 			parts.adornment = 3;
 			Assert.Equal(-0.04f, shells.Find("Bone034").GetChild(0).localPosition.y, 4);
 
+			// Hiding turns the body off; showing again brings it back.
+			parts.Hidden = true;
+			Assert.False(root.transform.Find("body_01").renderer.enabled);
+			parts.Hidden = false;
+			Assert.True(root.transform.Find("body_01").renderer.enabled);
+
 			bool blended = false;
 			parts.MaterialBlendFinished += p => blended = true;
 			Material skin = new Material(Shader.Find("Diffuse")) { mainTexture = new Texture2D(4, 4) };

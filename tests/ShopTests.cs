@@ -153,6 +153,18 @@ namespace Tests
 			Assert.Equal("Bigboy", FlurryAgent.Instance.Parameters.Last()["body"]);
 			Assert.Equal(1, Snails.loadCurrentSnail().PartCodes[4]);
 
+			// With the coins at hand, the next DONE buys the package and does not go to the coin store.
+			CoinsDB.getInstance().CoinCount = 15000;
+			CoinsDB.getInstance().save();
+			mh.LoadScene(mh.customizeMenuSceneId);
+			Frames(1);
+			Click(icons.GetChild(3).gameObject);
+			Click(menu.partList.transform.Find("DONE").gameObject);
+			Click(menu.tutorialDialog.leftButton.gameObject);
+			Assert.Equal(3, Snails.loadCurrentSnail().PartCodes[4]);
+			Assert.DoesNotContain(mh.coinStoreMenuSceneId, Application.additiveLevels);
+			Assert.Equal(mh.raceMenuSceneId, mh.LoadedScene);
+
 			mh.LoadScene(mh.customizeMenuSceneId);
 			Click(menu.partList.transform.Find("SHELL").gameObject);
 			Assert.Equal("SHELL", menu.partList.SelectedButton.name);
@@ -295,9 +307,13 @@ namespace Tests
 			Assert.Equal(0, CoinsDB.getInstance().load());
 			Assert.False(PurchasedCoins.Load());
 
-			GoogleIAB.TestQueryInventory(new List<GooglePurchase>(), new List<GoogleSkuInfo> { new GoogleSkuInfo { productId = "coins_100", price = "0.89 €", title = "Bag of coins" } });
+			GoogleIAB.TestQueryInventory(new List<GooglePurchase>(), new List<GoogleSkuInfo> {
+				new GoogleSkuInfo { productId = "coins_100", price = "0.89 €", title = "Bag of coins" },
+				new GoogleSkuInfo { productId = "coins_500", price = "2 €", title = "Chest of coins" }
+			});
 			Assert.Equal("0.89", productBars[0].priceLabel.Text);
 			Assert.Equal("Bag of coins", productBars[0].nameLabel.Text);
+			Assert.Equal("2", productBars[1].PriceText);
 
 			Click(bars.dialogWindow.okButton.gameObject);
 			Click(productBars[0].buyButton.gameObject);

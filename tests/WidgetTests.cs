@@ -24,6 +24,17 @@ namespace Tests
 			Assert.Equal(1, clicks);
 			Assert.Contains(AudioClipRepository.getInstance().GetComponents<AudioSource>(), s => s.isPlaying);
 
+			// A highlight grouped under an empty object still switches on while pressed.
+			GameObject highlight = new GameObject("highlight");
+			GameObject glow = new GameObject("glow", typeof(MeshRenderer));
+			glow.transform.parent = highlight.transform;
+			behaviour.highlight = highlight;
+			go.SendMessage("OnTouchDown", null, SendMessageOptions.DontRequireReceiver);
+			Assert.True(glow.renderer.enabled);
+			Assert.False(go.renderer.enabled);
+			go.SendMessage("OnTouchUp", null, SendMessageOptions.DontRequireReceiver);
+			Assert.False(glow.renderer.enabled);
+
 			GameObject menuObject = new GameObject("MenuHandler");
 			MenuHandler mh = menuObject.AddComponent<MenuHandler>();
 			Frames(1);

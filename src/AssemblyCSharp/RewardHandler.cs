@@ -67,7 +67,7 @@ namespace AssemblyCSharp
 			foreach(Reward i in myMap.Rewards)
 			{
 				contains = false;
-				shortestDistance = 0;
+				shortestDistance = -1;
 				foreach(Field j in myMap.GetFieldList())
 				{
 					if(j.MyPlayer.Position >= i.Position)

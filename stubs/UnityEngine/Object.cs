@@ -125,10 +125,9 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(string methodName)
+		public void StopAllCoroutines()
 		{
-			foreach (Coroutine co in coroutines.ToArray())
-				if (co.methodName == methodName) co.Stop();
+			foreach (Coroutine co in coroutines.ToArray()) co.Stop();
 		}
 	}
 

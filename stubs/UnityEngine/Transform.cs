@@ -119,6 +119,7 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return children[index]; }
 		public int GetChildCount() { return children.Count; }
 
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+		// As in Unity, children are walked by index, so removing one while walking skips the next.
+		public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
 	}
 }

@@ -28,7 +28,7 @@ namespace UnityEngine
 			for (float t = 0; t < seconds - 1e-4f; t += deltaTime) Step(deltaTime);
 		}
 
-		/// <summary>Destroys the whole world (OnDisable and OnDestroy run), forgets the time, the input and the level hooks; PlayerPrefs are read again from disk.</summary>
+		/// <summary>Destroys the whole world (OnDisable and OnDestroy run), forgets the time, the input, the level hooks and the loaded levels; PlayerPrefs are read again from disk.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in World.objects.ToArray()) {
@@ -46,6 +46,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Input.Reset();
 			Application.levelHooks.Clear();
+			Application.additiveLevels.Clear();
 			Application.loadedLevel = 0;
 			Application.platform = RuntimePlatform.WindowsPlayer;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -347,7 +348,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly string methodName;
 		private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		private float resumeAt = -1;
 		private Coroutine waitingFor;
@@ -357,9 +357,6 @@ namespace UnityEngine
 		{
 			this.owner = owner;
 			stack.Push(routine);
-			string typeName = routine.GetType().Name;
-			int lt = typeName.IndexOf('<'), gt = typeName.IndexOf('>');
-			methodName = lt >= 0 && gt > lt ? typeName.Substring(lt + 1, gt - lt - 1) : typeName;
 		}
 
 		internal void Stop()
