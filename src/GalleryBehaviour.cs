@@ -25,7 +25,7 @@ public class GalleryBehaviour : MonoBehaviour
 	{
 		Renderer[] c = p.GetComponentsInChildren<Renderer>();
 		for (int i=0; i<c.Length; i++) {
-			c[i].renderer.enabled = visible;
+			c[i].enabled = visible;
 		}
 	}
 	
