@@ -114,7 +114,7 @@ public class RaceCardContainer : MonoBehaviour
 
 		exiting = false;
 		
-		// Subscribed on every Init and never removed, so repeated Inits add duplicate handlers.
+		// Subscribed on every Init and removed on Reset, which runs before each Init.
 		MenuHandler.Instance.adBanner.bannerChangedEvent += BannerChanged;
 		SetBannerSensitiveLayout(MenuHandler.Instance.adBanner.ActiveBannerType);
 	}
@@ -127,6 +127,7 @@ public class RaceCardContainer : MonoBehaviour
 		}
 		levelFontMeshBuilder = null;
 		doInitMeshBuilder = true;
+		MenuHandler.Instance.adBanner.bannerChangedEvent -= BannerChanged;
 		
 		// Destroyed immediately so the cleared table does not still see old cards. The children are
 		// copied first, because destroying one while walking the transform skips the next.

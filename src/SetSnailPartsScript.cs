@@ -472,7 +472,7 @@ public class SetSnailPartsScript : MonoBehaviour {
                             switch (abilityId) {
                                 case 1: {
                                         // RollAttack
-                                        GameObject fireParticle = transform.FindRecursively("dragos_fireflame_01").gameObject;
+                                        Transform fireParticle = transform.FindRecursively("dragos_fireflame_01");
                                         if (fireParticle != null) {
                                             fireParticle.particleEmitter.Emit();
                                         }

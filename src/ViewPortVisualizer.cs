@@ -49,7 +49,9 @@ public class ViewPortVisualizer : MonoBehaviour {
 
     void Refresh()
     {
-        // Every refresh instantiates nine new markers and leaves the earlier ones in the scene.
+        // Every refresh removes the earlier markers and instantiates nine new ones.
+        foreach (Transform old in new Transform[] { l1, l2, l3, l4, l5, l6, l7, l8, l9 })
+            if (old != null) DestroyImmediate(old.gameObject);
         l1 = Instantiate(markerProto) as Transform;
         l2 = Instantiate(markerProto) as Transform;
         l3 = Instantiate(markerProto) as Transform;

@@ -67,8 +67,6 @@ public class VolumeControl : MonoBehaviour {
 		// Percent to x, e.g. min 0, max 4, 25 percent gives x = 1.
 		float newX = MinimumX+(MaximumX-MinimumX)*percent/100;
 		Objektum.transform.position = new Vector3(newX,Objektum.transform.position.y,Objektum.transform.position.z);
-		// Resizes the object named SliderBar found in the scene, not the assigned resizable field.
-		ResizableObject resizable = GameObject.Find("SliderBar").GetComponent<ResizableObject>();
 		resizable.width = resizable.maxWidth/100*percent;
 	}
 	

@@ -49,11 +49,11 @@ namespace Tests
 				credits.SetActive(true);
 			});
 			GameObject options = Inactive("OptionsScene");
-			new GameObject("SliderBar").AddComponent<ResizableObject>();
 			OptionsMenu menu = options.AddComponent<OptionsMenu>();
 			menu.optionsCamera = Scenes.Camera(options, "optionsCamera");
 			menu.volumeControl = Scenes.Child<VolumeControl>(options, "knob");
 			menu.volumeControl.Objektum = menu.volumeControl.gameObject;
+			menu.volumeControl.resizable = new GameObject("SliderBar").AddComponent<ResizableObject>();
 			menu.creditsButton = Scenes.Child<BaseThreeStateButton>(options, "credits");
 			options.SetActive(true);
 			Frames(1);
