@@ -125,7 +125,7 @@ public class ViewPlayerSkirmish : MonoBehaviour
 
 	private bool isAnimationStartedLastFrame;
 
-	public event ViewPlayerSkirmish.UseSpecialAbility useSpecialAbility;
+	public event UseSpecialAbility useSpecialAbility;
 
 	public Player Player
 	{
@@ -260,14 +260,14 @@ public class ViewPlayerSkirmish : MonoBehaviour
 		this.timeUntilIdleAnimationStart = this.animationRandomStartTime * UnityEngine.Random.value;
 		// A random offset in [0, animationRandomSpeedOffset] centred on the base speed, so racers
 		// do not animate in lockstep; with offset 0.1 idle speed lands between 0.95 and 1.05.
-		float num = this.animationRandomSpeedOffset * UnityEngine.Random.value;
+		float speedOffset = this.animationRandomSpeedOffset * UnityEngine.Random.value;
 		if (!this.animationUseDefaultSpeed)
 		{
 			base.animation["open1"].speed = UnityEngine.Random.Range(0.03f, 0.2f);
-			base.animation["idle"].speed = 1f - this.animationRandomSpeedOffset / 2f + num;
-			base.animation["walk"].speed = this.animationSpeed - this.animationRandomSpeedOffset / 2f + num;
-			base.animation["run"].speed = this.animationSpeed - this.animationRandomSpeedOffset / 2f + num;
-			base.animation["sprint"].speed = this.animationSpeed - this.animationRandomSpeedOffset / 2f + num;
+			base.animation["idle"].speed = 1f - this.animationRandomSpeedOffset / 2f + speedOffset;
+			base.animation["walk"].speed = this.animationSpeed - this.animationRandomSpeedOffset / 2f + speedOffset;
+			base.animation["run"].speed = this.animationSpeed - this.animationRandomSpeedOffset / 2f + speedOffset;
+			base.animation["sprint"].speed = this.animationSpeed - this.animationRandomSpeedOffset / 2f + speedOffset;
 		}
 		this.dust = base.transform.FindChild("snail_dust_01").GetComponent<ParticleEmitter>();
 		base.transform.FindChild("playerglow_01").renderer.enabled = this.playerGlowOn;
@@ -312,7 +312,7 @@ public class ViewPlayerSkirmish : MonoBehaviour
 			}
 			if (this.playAnimation)
 			{
-				this.dust.emit = ((!(Mathf.Abs(this.player.CurrentSpeed) > this.useDustTreshold)) ? false : true);
+				this.dust.emit = Mathf.Abs(this.player.CurrentSpeed) > this.useDustTreshold;
 				if (this.player.FinishedTheRace)
 				{
 					this.dust.emit = false;
@@ -339,10 +339,10 @@ public class ViewPlayerSkirmish : MonoBehaviour
 								// Moves weight from open1 to idle at a rate that completes in
 								// blendingTimeBeforeRaceOriginal seconds; with 2 s and a 0.02 s
 								// frame each step is 0.01.
-								float num = 1f / this.blendingTimeBeforeRaceOriginal * Time.deltaTime;
-								base.animation["open1"].weight -= num;
-								base.animation["idle"].weight += num;
-								base.gameObject.transform.FindChild("ingame_snail_ao").gameObject.transform.localScale += new Vector3(0f, num, 0f);
+								float weightStep = 1f / this.blendingTimeBeforeRaceOriginal * Time.deltaTime;
+								base.animation["open1"].weight -= weightStep;
+								base.animation["idle"].weight += weightStep;
+								base.gameObject.transform.FindChild("ingame_snail_ao").gameObject.transform.localScale += new Vector3(0f, weightStep, 0f);
 								if (base.animation["open1"].weight < 0f)
 								{
 									base.gameObject.transform.FindChild("ingame_snail_ao").gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -640,18 +640,7 @@ public class ViewPlayerSkirmish : MonoBehaviour
 		}
 		if (this.dbg_enableDebugMessages)
 		{
-			UnityEngine.Debug.Log(string.Concat(new object[]
-			{
-				"Choosing animation depending on snails current speed...\nCurrent speed of the snail: ",
-				this.player.CurrentSpeed,
-				"\nAnimation speeds: \n Walk: ",
-				this.walkAnimationSpeed,
-				"\n Run: ",
-				this.runAnimationSpeed,
-				"\n Sprint: ",
-				this.sprintAnimationSpeed,
-				"\n\n"
-			}));
+			UnityEngine.Debug.Log("Choosing animation depending on snails current speed...\nCurrent speed of the snail: " + this.player.CurrentSpeed + "\nAnimation speeds: \n Walk: " + this.walkAnimationSpeed + "\n Run: " + this.runAnimationSpeed + "\n Sprint: " + this.sprintAnimationSpeed + "\n\n");
 		}
 		base.animation["walk"].speed = this.walkAnimationSpeed;
 		base.animation["run"].speed = this.runAnimationSpeed;
@@ -678,14 +667,7 @@ public class ViewPlayerSkirmish : MonoBehaviour
 		}
 		if (this.dbg_enableDebugMessages)
 		{
-			UnityEngine.Debug.Log(string.Concat(new object[]
-			{
-				"Animation choosen...\nCurrent animation: ",
-				this.currentAnimationState,
-				"\nDesired animation: ",
-				this.desiredAnimationState,
-				"\n\n"
-			}));
+			UnityEngine.Debug.Log("Animation choosen...\nCurrent animation: " + this.currentAnimationState + "\nDesired animation: " + this.desiredAnimationState + "\n\n");
 		}
 		// Blends when the state changes; otherwise sets the weights of the current state directly.
 		if (this.desiredAnimationState != this.currentAnimationState)
@@ -745,24 +727,22 @@ public class ViewPlayerSkirmish : MonoBehaviour
 	{
 		// Blend progress from 0 to 1 as the push timer runs down, clamped; the idle state has no
 		// clip, so its weight is skipped.
-		float num = (this.totalBlendTime - this.timeUntilNextAnimation) / this.totalBlendTime;
-		if (num >= 1f)
+		float blendProgress = (this.totalBlendTime - this.timeUntilNextAnimation) / this.totalBlendTime;
+		if (blendProgress >= 1f)
 		{
-			num = 1f;
+			blendProgress = 1f;
 		}
-		if (num <= 0f)
+		if (blendProgress <= 0f)
 		{
-			num = 0f;
+			blendProgress = 0f;
 		}
-		float weight = 1f - num;
-		float weight2 = num;
 		if (this.getAnimationState(this.currentAnimationState) != null)
 		{
-			this.getAnimationState(this.currentAnimationState).weight = weight;
+			this.getAnimationState(this.currentAnimationState).weight = 1f - blendProgress;
 		}
 		if (this.getAnimationState(this.desiredAnimationState) != null)
 		{
-			this.getAnimationState(this.desiredAnimationState).weight = weight2;
+			this.getAnimationState(this.desiredAnimationState).weight = blendProgress;
 		}
 	}
 
