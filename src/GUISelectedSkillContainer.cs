@@ -194,9 +194,8 @@ public class GUISelectedSkillContainer : MonoBehaviour
     {
         List<Skills> snailSkills = Skills.loadAllSnailSkills(menuplayer.CurrentSnail.Name);
 
-        foreach (GUISkillSlot ss in skillSlots)
+        foreach (GUISkillSlot slot in skillSlots)
         {
-            GUISkillSlot slot = ss as GUISkillSlot;
             // Re-announces the remembered active skill so the selection menu points at this slot
             // again.
             if (slot != null && slot.Skill != null && slot.Skill.SkillCode == activeSkillCode)

@@ -28,7 +28,7 @@ public class ViewRewardSkirmish : MonoBehaviour
 	/// </summary>
 	private void HandleMyRewardhandleIAmExecuted(Player p)
 	{
-		AudioClipRepository instance = AudioClipRepository.getInstance();
+		AudioClipRepository audioRepository = AudioClipRepository.getInstance();
 		if (this.myReward.MyRevard == RewardsOnField.STAR)
 		{
 			// Only star rewards carry the glow child, so it is removed only for those.
@@ -44,13 +44,13 @@ public class ViewRewardSkirmish : MonoBehaviour
 		}
 		if (this.myReward.MyRevard == RewardsOnField.STAR)
 		{
-			instance.stopAllAudioSources(instance.race_Shell);
-			instance.playAudioSource(instance.race_Shell, false, AudioType.EFFECTS);
+			audioRepository.stopAllAudioSources(audioRepository.race_Shell);
+			audioRepository.playAudioSource(audioRepository.race_Shell, false, AudioType.EFFECTS);
 		}
 		else
 		{
-			instance.stopAllAudioSources(instance.race_Coin);
-			instance.playAudioSource(instance.race_Coin, false, AudioType.EFFECTS);
+			audioRepository.stopAllAudioSources(audioRepository.race_Coin);
+			audioRepository.playAudioSource(audioRepository.race_Coin, false, AudioType.EFFECTS);
 		}
 	}
 
