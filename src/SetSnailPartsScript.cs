@@ -299,8 +299,7 @@ public class SetSnailPartsScript : MonoBehaviour {
 		
 		if (_adornment < 0) _adornment = 0;
 		
-		// The upper bound matches NUMBER_OF_ADORNMENTS.
-		if (_adornment > 7) _adornment = 7;
+		if (_adornment > NUMBER_OF_ADORNMENTS) _adornment = NUMBER_OF_ADORNMENTS;
 		
 		//Destroy previously instantiated gameobject
 		if (adornmentObject != null) {
